@@ -1,0 +1,52 @@
+using System.Collections.Generic;   
+using UnityEngine;  
+using Newtonsoft.Json;
+using DG.Tweening;      //引入DOTween                 
+using UnityEngine.UI;   
+using UnityEngine.EventSystems;
+using Newtonsoft.Json.Linq;
+namespace SlingDrift
+{
+  public class Json : MonoBehaviour
+    {
+        public static List<int> _180 = new List<int> { };
+        public static List<int> _360 = new List<int> { };
+        public static List<int> _90 = new List<int> { };
+        public static List<int> b_interval = new List<int> { };
+        public static List<int> curve = new List<int> { };
+        public static List<int> m_interval = new List<int> { };
+        public static List<int> reward = new List<int> { };
+        public void OnAwake()
+        {
+            // Lists are static, so a non-empty list means the file was already parsed and a second
+            // call would duplicate every level.
+            if (_180.Count != 0) return;
+            var tAsset =Resources.Load("SlingDrift/Json/sling_dict") as TextAsset;
+            string _min = tAsset.text;
+            var jsonObject = JObject.Parse(_min);
+            string number;
+            // Assumes every top-level entry is a level named in order from 1 with no gaps; a
+            // missing key makes the indexer return null and the cast throw.
+            for (int i = 0; i < jsonObject.Count; i++)
+            {
+                // Keys are zero-padded to four digits: level 7 gives "level_0007", level 12 gives
+                // "level_0012"; from level 100 on this prefix yields five digits.
+                if (i + 1 >= 10)
+                {
+                     number ="level_00";
+                }
+                else
+                {
+                     number = "level_000";
+                }
+                _180.Add((int)jsonObject[number + (i + 1)]["180"]);
+                _360.Add((int)jsonObject[number + (i + 1)]["360"]);
+                _90.Add((int)jsonObject[number + (i + 1)]["90"]);
+                b_interval.Add((int)jsonObject[number + (i + 1)]["b_interval"]);
+                curve.Add((int)jsonObject[number + (i + 1)]["curve"]);
+                m_interval.Add((int)jsonObject[number + (i + 1)]["m_interval"]);
+                reward.Add((int)jsonObject[number + (i + 1)]["reward"]);
+            }
+        }
+    }
+}
