@@ -1,7 +1,6 @@
 using System.Collections.Generic;   
 using UnityEngine;  
 using Newtonsoft.Json;
-using DG.Tweening;      //引入DOTween                 
 using UnityEngine.UI;   
 using UnityEngine.EventSystems;
 using Newtonsoft.Json.Linq;

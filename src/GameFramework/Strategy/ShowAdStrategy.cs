@@ -1,7 +1,6 @@
 using System;
 using GameFramework.Services;
 using UnityEngine;
-using UnityEngine.SocialPlatforms;
 
 namespace GameFramework.Strategy
 {
