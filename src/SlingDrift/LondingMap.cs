@@ -62,6 +62,8 @@ namespace SlingDrift {
                 tarckNew.transform.rotation = Quaternion.Euler( mapConfig.GetMapRotationInfo( i ) );
                 // 赋值物体Tag
                 tarckNew.transform.tag = mapConfig.GetMapObjectTags( i );
+                // 赋值赛道类型
+                tarckNew.GetComponent<CurveTarget>().tarckType = (TarckType)System.Enum.Parse( typeof( TarckType ), mapConfig.GetMapArrayCurveTags( i ) );
                 // 赋值弯道Y轴
                 tarckNew.GetComponent<CurveTarget>().isY = mapConfig.GetMapObjectisY( i );
                 // 赋值弯道Z轴

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace GameFramework
+{
+    public interface IAudioService
+    {
+        void Play(AudioClip audioClip);
+    }
+}

@@ -1,0 +1,11 @@
+using System;
+
+namespace GameFramework.Services
+{
+    public interface IAdService
+    {
+        Action OnRewardBasedVideoAdClose { get; set; }
+        bool isRewardBasedVideoAdReady { get; }
+        void ShowRewardBasedVideo();
+    }
+}

@@ -1,0 +1,6 @@
+namespace GameFramework.Services
+{
+    public interface IAnalyticsService
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace GameFramework.Services
+{
+    public interface ICommonUIService
+    {
+        void ShowLoadingPanel();
+        void HideLoadingPanel();
+        void ShowNotice(string msg);
+    }
+}

@@ -1,0 +1,8 @@
+namespace GameFramework.Services
+{
+    public interface IGameMgrService
+    {
+        void LoadGamePlay(string sceneName, System.Action<AbstractGamePlay> cb = null);
+        void CloseCurGamePlay();
+    }
+}
