@@ -245,7 +245,7 @@ namespace SlingDrift
             this.UiPause = base.transform.Find("Pause").gameObject;
             this.UiFinish = base.transform.Find("Finish").gameObject;
             this.BuySprite = base.transform.Find("CarShop/BuyButton/").GetComponent<Image>();
-            this.BuyText = this.BuySprite.GetComponentInChildren<Text>();
+            this.BuyText = this.BuySprite.GetComponentInChildren<Text>(true);
             this.FinishText = base.transform.Find("Finish/Finish/Text").GetComponent<Text>();
             this.UiPauseButton = base.transform.Find("PauseButton").gameObject;
             this.UiFail = base.transform.Find("Fail").gameObject;

@@ -75,7 +75,7 @@ namespace UnityEngine
                     yield return g;
         }
 
-        /// <summary>Builds the scene (active while it builds), then wakes its objects root by root, depth first.</summary>
+        /// <summary>Builds the scene (active while it builds), then wakes its objects root by root, depth first (then any the build put elsewhere).</summary>
         internal static SceneData Load(string name, LoadSceneMode mode)
         {
             if (!builders.TryGetValue(name, out var build))
@@ -89,6 +89,9 @@ namespace UnityEngine
             using (Lifecycle.Defer()) build();
             if (mode == LoadSceneMode.Additive && previous != null && previous.isLoaded) active = previous;
             foreach (var root in scene.roots.ToArray()) Lifecycle.Refresh(root);
+            foreach (var other in loaded.ToArray())
+                if (other != scene)
+                    foreach (var root in other.roots.ToArray()) Lifecycle.Refresh(root);
             return scene;
         }
 

@@ -1,0 +1,212 @@
+using System;
+using System.IO;
+using System.Linq;
+using Newtonsoft.Json.Linq;
+using SlingDrift;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.Purchasing;
+using UnityEngine.UI;
+using Xunit;
+
+public class GameTests
+{
+    static GameStart G => GameStart.Instance;
+
+    static void Fresh()
+    {
+        EngineHost.Reset();
+        PlayerPrefs.Path = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+        PlayerPrefs.DeleteAll();
+    }
+
+    static void Boot(string level = "SlingDrift", int levelNum = 0, int gold = 0)
+    {
+        Fresh();
+        PlayerPrefs.SetInt("SlingDriftLevel", levelNum);
+        PlayerPrefs.SetInt("Gold", gold);
+        Scenes.Boot(level);
+        EngineHost.Run(1.5f);
+    }
+
+    static Transform Ui(string path) => G.ui.transform.Find(path);
+    static string Text(string path) => Ui(path).GetComponent<Text>().text;
+    static void Click(string path) => ExecuteEvents.Execute(Ui(path).gameObject, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
+
+    static void Put(Vector3 at)
+    {
+        G.Player.transform.position = new Vector3(at.x, at.y, -2);
+        EngineHost.Step();
+        EngineHost.Step();
+    }
+
+    [Fact]
+    public void LevelLoadsWithNumberCoinsAndColours()
+    {
+        Boot(levelNum: 4, gold: 120);
+        Assert.Equal("5", Text("Slider/SliderNum/Num"));
+        Assert.Equal("120", Text("Gold/GoldText"));
+        Assert.Equal(Json.curve[4], G.ui.CurveNumMax);
+        int c = G.ui.ColorNum;
+        Assert.Equal(GameStart.ArrayUpColors[c], GameObject.Find("Backs/Up").GetComponent<Image>().color);
+        Assert.Equal(GameStart.ArrayDownColors[c], GameObject.Find("Backs/Down").GetComponent<Image>().color);
+        Assert.NotEmpty(G.ArrayMapSprite);
+        Assert.All(G.ArrayMapSprite, s => Assert.Equal(GameStart.ArrayMapColors[c], s.color));
+    }
+
+    [Fact]
+    public void FixedMapLaysOutWithItsFinishLine()
+    {
+        Boot("LondingMap");
+        Assert.Equal(7, G.Tarcks.childCount);
+        Assert.Equal(3f, G.ui.CurveNumMax);
+        Assert.True(G.Tarcks.GetChild(3).position == new Vector3(15.15f, 30.89f, 0));
+        Assert.Equal("3", G.Tarcks.GetChild(5).Find("NumObject").GetChild(0).GetComponent<TextMesh>().text);
+        var finish = G.Tarcks.GetChild(6).Find("Finish(Clone)");
+        Assert.True(finish.gameObject.activeInHierarchy);
+        Assert.Equal(270f, finish.eulerAngles.z, 2);
+    }
+
+    [Fact]
+    public void CrashOnAnArmedWallShowsTheFailPanel()
+    {
+        Boot();
+        Click("Start/Start");
+        EngineHost.Run(0.3f);
+        Put(G.Tarcks.GetComponentsInChildren<Over>().First(o => o.isCollider).transform.position);
+        Assert.True(Ui("Fail").gameObject.activeSelf);
+        Assert.False(G.move.isStart);
+        Assert.True(G.Player.transform.Find("Effect_blast").gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void ReachingTheFinishSavesTheNextLevelAndShowsTheFinishPanel()
+    {
+        Boot("LondingMap", levelNum: 2);
+        Put(G.Tarcks.GetChild(6).Find("Finish(Clone)").position);
+        Assert.Equal(3, PlayerPrefs.GetInt("SlingDriftLevel"));
+        Assert.True(Ui("Finish").gameObject.activeSelf);
+        Assert.Equal("3", Text("Finish/Finish/Text"));
+    }
+
+    [Fact]
+    public void JsonReadsLevelKeysWithThreeAndTwoPaddingZeros()
+    {
+        Fresh();
+        new GameObject("Json").AddComponent<Json>().OnAwake();
+        var file = JObject.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Resources/SlingDrift/Json/sling_dict.json")));
+        Assert.Equal(file.Count, Json.curve.Count);
+        Assert.Equal((int)file["level_0009"]["curve"], Json.curve[8]);
+        Assert.Equal((int)file["level_0010"]["curve"], Json.curve[9]);
+        Assert.Equal((int)file["level_0010"]["360"], Json._360[9]);
+    }
+
+    [Fact]
+    public void ColorNumWrapsAboveThreeOnly()
+    {
+        Fresh();
+        var go = new GameObject("UI");
+        go.SetActive(false);
+        var ui = go.AddComponent<UI>();
+        ui.ColorNum = 3;
+        Assert.Equal(3, ui.ColorNum);
+        ui.ColorNum = 4;
+        Assert.Equal(0, ui.ColorNum);
+        ui.ColorNum = -1;
+        Assert.Equal(-1, ui.ColorNum);
+    }
+
+    [Fact]
+    public void CarShopLocksBuysAndChoosesVehicles()
+    {
+        Boot(gold: 200);
+        Click("CarShopButton");
+        EngineHost.Step();
+        var buy = Ui("CarShop/BuyButton").GetComponent<Image>();
+        Assert.Equal(("1800", false, Color.black), (Text("CarShop/BuyButton/Text"), buy.GetComponent<Button>().enabled, buy.color));
+        Ui("CarShop/Scroll/Grid").localPosition += new Vector3(-2 * G.initGrid.Spacing, 0, 0);
+        EngineHost.Step();
+        Assert.Equal(("150", true, G.BuyButtonSprite1), (Text("CarShop/BuyButton/Text"), buy.GetComponent<Button>().enabled, buy.sprite));
+        Click("CarShop/BuyButton");
+        Assert.Equal((50, 1, "50"), (PlayerPrefs.GetInt("Gold"), PlayerPrefs.GetInt("Sling2Buy"), Text("Gold/GoldText")));
+        Assert.Equal(("CHOOSE", G.BuyButtonSprite2), (Text("CarShop/BuyButton/Text"), buy.sprite));
+        EngineHost.Run(3);
+        Assert.Equal(Color.white, Ui("CarShop/Scroll/Grid/2").GetComponent<Image>().color);
+        Click("CarShop/BuyButton");
+        Assert.Equal(("Sling2", 2), (PlayerPrefs.GetString("SlingDriftSlingName"), PlayerPrefs.GetInt("SlingDriftSlingNameId")));
+        Assert.Equal("Sling2", G.move.PlayerSprite.GetComponent<SpriteRenderer>().sprite.name);
+        Assert.False(Ui("CarShop").gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void CoinPacksAddTheirCoinsOnlyWhenPaid()
+    {
+        Boot();
+        G.ui.OnBuy("item02");
+        EngineHost.Run(1);
+        Assert.Equal(0, PlayerPrefs.GetInt("Gold"));
+        UnityPurchasing.TestApprovePurchases = true;
+        G.ui.OnBuy("item02");
+        EngineHost.Run(1);
+        G.ui.OnBuy("special03");
+        EngineHost.Run(1);
+        Assert.Equal(21800, PlayerPrefs.GetInt("Gold"));
+        Assert.Equal("21800", Text("Gold/GoldText"));
+    }
+
+    [Fact]
+    public void GetRotationSetsFlagsByPieceAndAngles()
+    {
+        Fresh();
+        (bool, bool) Flags(string name, float x, float y, float z)
+        {
+            var go = new GameObject(name);
+            go.SetActive(false);
+            var c = go.AddComponent<CurveTarget>();
+            (c.X, c.Y, c.Z) = (x, y, z);
+            c.GetRotation();
+            return (c.isY, c.isZ);
+        }
+        Assert.Equal((true, true), Flags("Curve90(Clone)1", 0, 0, 0));
+        Assert.Equal((false, false), Flags("Curve90Long", 180, 0, 270));
+        Assert.Equal((false, true), Flags("Curve90", 0, 180, 0));
+        Assert.Equal((true, true), Flags("Curve180", 180, 180, 180));
+        Assert.Equal((false, true), Flags("Curve180", 180, 0, 180));
+        Assert.Equal((true, false), Flags("Curve360", 0, 180, 90));
+        Assert.Equal((false, false), Flags("Curve360", 180, 180, 180));
+        Assert.Equal((false, true), Flags("Tarcklong", 0, 0, 0));
+        Assert.Equal((false, false), Flags("Tarcklong", 0, 0, 90));
+    }
+
+    [Fact]
+    public void EnteringACurveGivesTheExitHeadingAndTurnSide()
+    {
+        Boot("LondingMap");
+        Put(G.Tarcks.GetChild(1).Find("Curve").position);
+        Assert.Equal((270f, true), (G.move.TargetEulerAngle, G.move.isRight));
+        var up = G.Tarcks.GetChild(3);
+        Put(up.Find("Curve").position);
+        Assert.Equal((0f, false), (G.move.TargetEulerAngle, G.move.isRight));
+        up.GetComponent<CurveTarget>().isY = true;
+        Put(new Vector3(100, 0, 0));
+        Put(up.Find("Curve").position);
+        Assert.Equal((360f, true), (G.move.TargetEulerAngle, G.move.isRight));
+    }
+
+    [Fact]
+    public void LongStraightBoostsSpeedAndLeavingUndoesIt()
+    {
+        Boot();
+        var camera = GameObject.Find("Main Camera").GetComponent<CameraScript>();
+        var straight = G.Prefabs.Cast<Transform>().First(t => t.name.StartsWith("Tarcklong"));
+        straight.position = new Vector3(100, 0, 0);
+        straight.gameObject.SetActive(true);
+        Put(straight.position);
+        Assert.Equal((17f, true, true), ((float)Math.Round(G.move.Speed, 3), camera.isSize, G.move.isTarcklong));
+        Put(new Vector3(200, 0, 0));
+        Assert.Equal((11f, false, false), ((float)Math.Round(G.move.Speed, 3), camera.isSize, G.move.isTarcklong));
+        Put(straight.position);
+        Put(new Vector3(200, 0, 0));
+        Assert.Equal(11f, (float)Math.Round(G.move.Speed, 3));
+    }
+}
