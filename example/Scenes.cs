@@ -73,6 +73,7 @@ public static class Scenes
         Set(gameMgr, "_loadGamePlay", Event(() => playBtn.SetActive(false)));
         Set(gameMgr, "_closeGamePlay", Event(() => playBtn.SetActive(true)));
 
+        // Setting sits on the always active "Settings", so its Start restores the sound at launch.
         var settings = Ui("Settings", canvas);
         var panel = Ui("Panel", settings);
         Button("SettingBtn", mainPanel, () => panel.SetActive(true), "SETTINGS");

@@ -113,9 +113,7 @@ namespace SlingDrift
             if (DriftFrames == 0)
             {
                 if (TempTrail != null) { StartCoroutine(TrailsDestroy(TempTrail, 1f)); }
-                TempTrail = Instantiate(GameStart.Instance.Effect_tuowei);
-                TempTrail.transform.parent = transform;
-                TempTrail.transform.localPosition = Vector3.zero;
+                TempTrail = Instantiate(GameStart.Instance.Effect_tuowei, transform);
                 ColorsNumMax = -1;
             }
             DriftFrames++;
