@@ -10,9 +10,10 @@ using UnityEngine;
 /// straights run along local y with the lane on x = 0, 4.25 long (long straights 41.75); the 90
 /// is entered heading +y on x = 0 and turns right round (4.55, 2.09) onto the lane y = 6.64 heading
 /// +x; the 180 is entered heading -x on y = 0 and turns right round (0, 4.55) onto y = 9.1 heading
-/// +x; the 360 is entered heading +y on x = 0 18.73 past its slot and loops left round (-3, -11.95)
-/// onto y = -14.95 heading +x, crossing its own way in. Walls stand 1.5 either side of the lanes, so
-/// a car that does not swing, or leaves the swing far from the heading Curve gives, runs into one.
+/// +x; the 360, laid 18.73 further on than the others, is entered heading +y on x = 0 and loops
+/// left round (-3, -11.95) onto y = -14.95 heading +x, crossing its own way in. Walls stand 1.5
+/// either side of the lanes, so a car that does not swing, or leaves the swing far from the heading
+/// Curve gives, runs into one.
 /// </summary>
 public static class SlingDriftScene
 {

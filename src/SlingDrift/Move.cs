@@ -97,7 +97,7 @@ namespace SlingDrift
                     if (Quaternion.Angle(PlayerSprite.transform.localRotation, Quaternion.identity) < 1f) { isTranslate = false; }
                 }
             }
-            if (TempTrail != null && ColorsNumMax != ArrayTempZsNum && ArrayDrifts.Count > 0)
+            if (TempTrail != null && ColorsNumMax != ArrayTempZsNum)
             {
                 ColorsNumMax = ArrayTempZsNum;
                 TempTrail.endColor = ArrayDrifts[ArrayTempZsNum];
