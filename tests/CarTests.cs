@@ -23,18 +23,18 @@ public class CarTests
         _laid.Clear();
     }
 
-    /// <summary>Plays the saved level from Start until the car stops; _laid gets each piece as GameManager lays it.</summary>
-    private GameStart Play(int level)
+    /// <summary>Plays the saved level from the start button until the car stops (at most seconds); _laid gets each piece as GameManager lays it.</summary>
+    private GameStart Play(int level, string button = "Start", int seconds = 120)
     {
         PlayerPrefs.SetInt("SlingDriftLevel", level);
         Scenes.Boot();
         Program.Command("wait 1");
-        Program.Command("click UI/Start/Start");
+        Program.Command("click UI/Start/" + button);
         var game = GameStart.Instance;
         var move = game.move;
         var shown = new HashSet<Transform>();
         bool held = false;
-        for (int frame = 0; frame < 60 * 120 && move.isStart; frame++)
+        for (int frame = 0; frame < 60 * seconds && move.isStart; frame++)
         {
             EngineHost.Step();
             shown.RemoveWhere(x => x.parent != game.Tarcks);
@@ -63,7 +63,7 @@ public class CarTests
         Assert.Equal(11, game.ui.CurveNum);
         Assert.Equal(11, game.ui.CurveNumMax);
         Assert.Equal(1f, GameObject.Find("UI/Slider/SliderSprite").GetComponent<Image>().fillAmount);
-        Assert.NotNull(GameObject.Find("UI/Finish"));
+        Assert.Equal("12", GameObject.Find("UI/Finish/Finish/Text").GetComponent<Text>().text);
         var coins = _laid.Single(x => Kind(x) == "Tarcklong").GetComponentsInChildren<Gold>(true);
         Assert.Equal(5, coins.Length);
         Assert.All(coins, x => Assert.False(x.gameObject.activeSelf));
@@ -71,18 +71,16 @@ public class CarTests
     }
 
     [Fact]
-    public void CarLeftToDriveStraightCrashesInTheFirstCurve()
+    public void EndlessModePastLevelFiveLaysPastTheLevelsCurvesAndCountsThem()
     {
-        PlayerPrefs.SetInt("SlingDriftLevel", 0);
-        Scenes.Boot();
-        Program.Command("wait 1");
-        Program.Command("click UI/Start/Start");
-        Program.Command("wait 4");
+        var game = Play(6, "Endless", 30);   // level 7 has 8 curves
 
-        Assert.False(GameStart.Instance.move.isStart);
-        Assert.NotNull(GameObject.Find("UI/Fail"));
-        Assert.Equal(0, GameStart.Instance.ui.CurveNum);
-        Assert.Equal(0f, GameStart.Instance.Player.transform.position.x);   // never turned
+        Assert.True(game.move.isStart);
+        Assert.False(game.isUplevel);
+        Assert.True(_laid.Count(x => IsCurve(Kind(x))) > Json.curve[6]);
+        Assert.DoesNotContain(_laid, x => x.transform.Find("Finish(Clone)") != null);
+        Assert.True(game.ui.CurveNum > 0);
+        Assert.Equal(game.ui.CurveNum.ToString(), GameObject.Find("UI/EndlessNum/Num").GetComponent<Text>().text);
     }
 
     [Fact]

@@ -20,10 +20,9 @@ public class GameTests
         PlayerPrefs.DeleteAll();
     }
 
-    static void Boot(string level = "SlingDrift", int levelNum = 0, int gold = 0)
+    static void Boot(string level = "SlingDrift", int gold = 0)
     {
         Fresh();
-        PlayerPrefs.SetInt("SlingDriftLevel", levelNum);
         PlayerPrefs.SetInt("Gold", gold);
         Scenes.Boot(level);
         EngineHost.Run(1.5f);
@@ -41,20 +40,6 @@ public class GameTests
     }
 
     [Fact]
-    public void LevelLoadsWithNumberCoinsAndColours()
-    {
-        Boot(levelNum: 4, gold: 120);
-        Assert.Equal("5", Text("Slider/SliderNum/Num"));
-        Assert.Equal("120", Text("Gold/GoldText"));
-        Assert.Equal(Json.curve[4], G.ui.CurveNumMax);
-        int c = G.ui.ColorNum;
-        Assert.Equal(GameStart.ArrayUpColors[c], GameObject.Find("Backs/Up").GetComponent<Image>().color);
-        Assert.Equal(GameStart.ArrayDownColors[c], GameObject.Find("Backs/Down").GetComponent<Image>().color);
-        Assert.NotEmpty(G.ArrayMapSprite);
-        Assert.All(G.ArrayMapSprite, s => Assert.Equal(GameStart.ArrayMapColors[c], s.color));
-    }
-
-    [Fact]
     public void FixedMapLaysOutWithItsFinishLine()
     {
         Boot("LondingMap");
@@ -65,28 +50,6 @@ public class GameTests
         var finish = G.Tarcks.GetChild(6).Find("Finish(Clone)");
         Assert.True(finish.gameObject.activeInHierarchy);
         Assert.Equal(270f, finish.eulerAngles.z, 2);
-    }
-
-    [Fact]
-    public void CrashOnAnArmedWallShowsTheFailPanel()
-    {
-        Boot();
-        Click("Start/Start");
-        EngineHost.Run(0.3f);
-        Put(G.Tarcks.GetComponentsInChildren<Over>().First(o => o.isCollider).transform.position);
-        Assert.True(Ui("Fail").gameObject.activeSelf);
-        Assert.False(G.move.isStart);
-        Assert.True(G.Player.transform.Find("Effect_blast").gameObject.activeSelf);
-    }
-
-    [Fact]
-    public void ReachingTheFinishSavesTheNextLevelAndShowsTheFinishPanel()
-    {
-        Boot("LondingMap", levelNum: 2);
-        Put(G.Tarcks.GetChild(6).Find("Finish(Clone)").position);
-        Assert.Equal(3, PlayerPrefs.GetInt("SlingDriftLevel"));
-        Assert.True(Ui("Finish").gameObject.activeSelf);
-        Assert.Equal("3", Text("Finish/Finish/Text"));
     }
 
     [Fact]

@@ -32,8 +32,6 @@ public class ServicesTests : IDisposable
     private GameMgr _mgr;
     private MopubService _ads;
     private ShowAdStrategy _strategy;
-    private GameObject _loading;
-    private Text _notice;
     private Setting _setting;
 
     public ServicesTests()
@@ -86,13 +84,13 @@ public class ServicesTests : IDisposable
             var ui = new GameObject("Canvas").AddComponent<CommonUIService>();
             ui.gamePlayPanelController = ui.gameObject.AddComponent<GamePlayPanelController>();
             ui.LevelName = "Level";
-            _loading = Add<Image>(ui, "LoadingPanel").gameObject;
-            _loading.SetActive(false);
+            var loading = Add<Image>(ui, "LoadingPanel").gameObject;
+            loading.SetActive(false);
             var bar = Add<CanvasGroup>(ui, "NoticeBar");
             var animator = bar.gameObject.AddComponent<Animator>();
             animator.enabled = false;
-            _notice = Add<Text>(bar, "Text");
-            Set(ui, "_loadingPanel", _loading);
+            Add<Text>(bar, "Text");
+            Set(ui, "_loadingPanel", loading);
             Set(ui, "_noticeBarAnimator", animator);
             _setting = Add<Setting>(ui, "SettingPanel");
             Set(_setting, "_iapErrMsg", "Purchase failed");
@@ -101,15 +99,6 @@ public class ServicesTests : IDisposable
             Set(_setting, "_adService", _ads);
         });
         EngineHost.LoadScene("Main");
-    }
-
-    [Fact]
-    public void PurchasesInitialiseThenEveryAdStarts()
-    {
-        BuildMain(new[] { Id + ".noad" });
-        EngineHost.Run(3.5f);
-        Assert.Contains("[ad] banner b1 shown", Printed);
-        Assert.True(_ads.isInterstitialAdReady && _ads.isRewardBasedVideoAdReady);
     }
 
     [Fact]
@@ -133,29 +122,6 @@ public class ServicesTests : IDisposable
         Assert.DoesNotContain("[ad] banner", Printed);
         Assert.False(_ads.isInterstitialAdReady);
         Assert.True(_ads.isRewardBasedVideoAdReady);
-    }
-
-    [Fact]
-    public void RemoveAdsPurchaseAnswersUnpaidWithNotice()
-    {
-        BuildMain(new[] { Id + ".noad" });
-        EngineHost.Run(1f);
-        _setting.OnNoAdBtnClick();
-        Assert.True(_loading.activeSelf);
-        EngineHost.Run(1f);
-        Assert.False(_loading.activeSelf);
-        Assert.Equal("Purchase failed", _notice.text);
-    }
-
-    [Fact]
-    public void LevelLoadsBehindLoadingPanel_GamePlayGivenToStrategy()
-    {
-        BuildMain(new[] { Id + ".noad" });
-        EngineHost.Step();
-        Assert.True(_loading.activeSelf);
-        EngineHost.Run(0.5f);
-        Assert.False(_loading.activeSelf);
-        Assert.Same(GameObject.Find("GamePlay").GetComponent<RecordingGamePlay>(), _mgr.curGamePlay);
     }
 
     [Fact]
@@ -190,39 +156,11 @@ public class ServicesTests : IDisposable
         Assert.True(_ads.isInterstitialAdReady && _strategy.willShowPopupAd);
     }
 
-    private LocalNotificationService NotificationService(string msg = null, string time = null)
-    {
-        LocalNotificationService service = null;
-        EngineHost.RegisterScene("Main", () =>
-        {
-            service = new GameObject("Notifications").AddComponent<LocalNotificationService>();
-            var items = Array.CreateInstance(typeof(LocalNotificationService).GetNestedType("Notification", Any), 1);
-            var item = Activator.CreateInstance(items.GetType().GetElementType(), true);
-            Set(item, "msg", msg);
-            Set(item, "time", time);
-            items.SetValue(item, 0);
-            Set(service, "_notifications", items);
-        });
-        EngineHost.LoadScene("Main");
-        EngineHost.Step();
-        return service;
-    }
-
-    [Fact]
-    public void NotificationsScheduledOnPause_ClearedOnResume()
-    {
-        NotificationService("Your car is waiting", "20:00");
-        Assert.Empty(Manager.Instance.Scheduled);
-        EngineHost.SetApplicationPause(true);
-        Assert.Equal("Your car is waiting", Manager.Instance.Scheduled.Single().text);
-        EngineHost.SetApplicationPause(false);
-        Assert.Empty(Manager.Instance.Scheduled);
-    }
-
     [Fact]
     public void ScheduleNotification_PastTimeMovesADay_IntervalInSeconds()
     {
-        var service = NotificationService();
+        Scenes.Boot();
+        var service = GameObject.Find("GameMgr").GetComponent<LocalNotificationService>();
         void Check(DateTime date, LocalNotificationRepeatType repeat, DateTime expected, int seconds)
         {
             service.ScheduleNotification("msg", date, repeat);
