@@ -52,7 +52,6 @@ namespace UTNotifications
             }
         }
 
-        public int Badge => _badge;
 
         public bool Initialize(bool willHandleReceivedNotifications, int startId, bool incrementalId)
         {

@@ -52,8 +52,6 @@ namespace UnityEngine
     public class AsyncOperation : YieldInstruction
     {
         public bool isDone { get; internal set; }
-        public float progress => isDone ? 1f : 0f;
-        public bool allowSceneActivation { get; set; } = true;
         public event Action<AsyncOperation> completed;
 
         internal void Finish()
@@ -81,17 +79,6 @@ namespace UnityEngine
             _all.Add(co);
             Advance(co);
             return co;
-        }
-
-        internal static void Stop(MonoBehaviour owner, IEnumerator routine)
-        {
-            foreach (var co in _all.ToArray())
-                if (ReferenceEquals(co.owner, owner) && co.root == routine) End(co);
-        }
-
-        internal static void Stop(Coroutine co)
-        {
-            if (co != null) End(co);
         }
 
         internal static void StopAll(MonoBehaviour owner)

@@ -282,7 +282,7 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>MonoBehaviour.Invoke: a method called by name after a delay, repeated if asked.</summary>
+    /// <summary>MonoBehaviour.Invoke: a method called by name after a delay.</summary>
     internal static class Invokes
     {
         private class Entry
@@ -290,30 +290,24 @@ namespace UnityEngine
             public MonoBehaviour owner;
             public string method;
             public float time;
-            public float repeat;
         }
 
         private static readonly List<Entry> _entries = new List<Entry>();
 
         internal static void Reset() => _entries.Clear();
 
-        internal static void Add(MonoBehaviour owner, string method, float delay, float repeat) =>
-            _entries.Add(new Entry { owner = owner, method = method, time = Time.time + delay, repeat = repeat });
+        internal static void Add(MonoBehaviour owner, string method, float delay) =>
+            _entries.Add(new Entry { owner = owner, method = method, time = Time.time + delay });
 
         internal static void Cancel(MonoBehaviour owner, string method) =>
             _entries.RemoveAll(e => ReferenceEquals(e.owner, owner) && (method == null || e.method == method));
-
-        internal static bool IsInvoking(MonoBehaviour owner, string method) =>
-            _entries.Exists(e => ReferenceEquals(e.owner, owner) && e.method == method);
 
         internal static void Run()
         {
             foreach (var e in _entries.ToArray())
             {
-                if (e.time > Time.time + 1e-4f || !_entries.Contains(e)) continue;
-                if (e.repeat > 0f) e.time += e.repeat;
-                else _entries.Remove(e);
-                if (e.owner.destroyed) { _entries.Remove(e); continue; }
+                if (e.time > Time.time + 1e-4f || !_entries.Remove(e)) continue;
+                if (e.owner.destroyed) continue;
                 if (Lifecycle.Find(e.owner.GetType(), e.method, null) == null)
                     Debug.LogError($"Trying to Invoke method: {e.owner.GetType().Name}.{e.method} couldn't be called.");
                 else
@@ -334,19 +328,17 @@ namespace UnityEngine
     public static class Input
     {
         internal static bool held;
-        private static bool _now, _down, _up;
+        private static bool _now, _up;
 
         internal static void NextFrame()
         {
-            _down = held && !_now;
             _up = !held && _now;
             _now = held;
         }
 
-        internal static void Reset() => held = _now = _down = _up = false;
+        internal static void Reset() => held = _now = _up = false;
 
         public static bool GetMouseButton(int button) => button == 0 && _now;
-        public static bool GetMouseButtonDown(int button) => button == 0 && _down;
         public static bool GetMouseButtonUp(int button) => button == 0 && _up;
     }
 }

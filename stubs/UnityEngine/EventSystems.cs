@@ -5,8 +5,6 @@ namespace UnityEngine.EventSystems
 {
     public interface IEventSystemHandler { }
     public interface IPointerClickHandler : IEventSystemHandler { void OnPointerClick(PointerEventData eventData); }
-    public interface IBeginDragHandler : IEventSystemHandler { void OnBeginDrag(PointerEventData eventData); }
-    public interface IDragHandler : IEventSystemHandler { void OnDrag(PointerEventData eventData); }
     public interface IEndDragHandler : IEventSystemHandler { void OnEndDrag(PointerEventData eventData); }
 
     public class EventSystem : MonoBehaviour
@@ -26,7 +24,6 @@ namespace UnityEngine.EventSystems
         public GameObject pointerEnter { get; set; }
         public GameObject pointerPress { get; set; }
         public Vector2 position { get; set; }
-        public Vector2 delta { get; set; }
     }
 
     public static class ExecuteEvents
@@ -34,8 +31,6 @@ namespace UnityEngine.EventSystems
         public delegate void EventFunction<T1>(T1 handler, BaseEventData eventData);
 
         public static EventFunction<IPointerClickHandler> pointerClickHandler { get; } = (h, d) => h.OnPointerClick((PointerEventData)d);
-        public static EventFunction<IBeginDragHandler> beginDragHandler { get; } = (h, d) => h.OnBeginDrag((PointerEventData)d);
-        public static EventFunction<IDragHandler> dragHandler { get; } = (h, d) => h.OnDrag((PointerEventData)d);
         public static EventFunction<IEndDragHandler> endDragHandler { get; } = (h, d) => h.OnEndDrag((PointerEventData)d);
 
         /// <summary>Calls functor on each component of target that is a T (enabled ones, if they are behaviours); true if any was.</summary>

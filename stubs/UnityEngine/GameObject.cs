@@ -34,7 +34,6 @@ namespace UnityEngine
         public GameObject gameObject => this;
         public string tag { get; set; } = "Untagged";
         public int layer { get; set; }
-        public bool CompareTag(string tag) => this.tag == tag;
         public Scene scene => new Scene(sceneData);
         public bool activeSelf => _activeSelf;
         public bool activeInHierarchy => !destroyed && _activeSelf && !sceneData.isPrefabs && (_transform.parent == null || _transform.parent.gameObject.activeInHierarchy);
@@ -129,17 +128,6 @@ namespace UnityEngine
             foreach (Transform child in go.transform) Collect(child.gameObject, includeInactive, list);
         }
 
-        public T GetComponentInParent<T>(bool includeInactive = false)
-        {
-            for (var t = _transform; t != null; t = t.parent)
-            {
-                if (!includeInactive && !t.gameObject.activeInHierarchy) continue;
-                var c = t.gameObject.GetComponent<T>();
-                if (c != null) return c;
-            }
-            return default;
-        }
-
         /// <summary>An active object by name, or by path ("a/b/c"; a leading '/' means a root).</summary>
         public static GameObject Find(string name)
         {
@@ -168,7 +156,6 @@ namespace UnityEngine
         public GameObject gameObject => m_GameObject;
         public Transform transform => m_GameObject.transform;
         public string tag { get => m_GameObject.tag; set => m_GameObject.tag = value; }
-        public bool CompareTag(string tag) => m_GameObject.tag == tag;
         internal override string GetName() => m_GameObject.name;
         internal override void SetName(string value) => m_GameObject.name = value;
 
@@ -177,7 +164,6 @@ namespace UnityEngine
         public T[] GetComponents<T>() => m_GameObject.GetComponents<T>();
         public T GetComponentInChildren<T>(bool includeInactive = false) => m_GameObject.GetComponentInChildren<T>(includeInactive);
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => m_GameObject.GetComponentsInChildren<T>(includeInactive);
-        public T GetComponentInParent<T>(bool includeInactive = false) => m_GameObject.GetComponentInParent<T>(includeInactive);
     }
 
     public class Behaviour : Component
@@ -214,18 +200,8 @@ namespace UnityEngine
             return Coroutines.Start(this, routine);
         }
 
-        public void StopCoroutine(IEnumerator routine) => Coroutines.Stop(this, routine);
-        public void StopCoroutine(Coroutine routine) => Coroutines.Stop(routine);
-        public void StopAllCoroutines() => Coroutines.StopAll(this);
-
         /// <summary>Calls the method of that name (private too) after time seconds.</summary>
-        public void Invoke(string methodName, float time) => Invokes.Add(this, methodName, time, -1f);
-        public void InvokeRepeating(string methodName, float time, float repeatRate) => Invokes.Add(this, methodName, time, repeatRate);
-        public void CancelInvoke() => Invokes.Cancel(this, null);
-        public void CancelInvoke(string methodName) => Invokes.Cancel(this, methodName);
-        public bool IsInvoking(string methodName) => Invokes.IsInvoking(this, methodName);
-
-        public static void print(object message) => Debug.Log(message);
+        public void Invoke(string methodName, float time) => Invokes.Add(this, methodName, time);
     }
 
     public class ScriptableObject : Object
@@ -262,7 +238,6 @@ namespace UnityEngine
         public TextAsset(string text) { _text = text; }
 
         public string text => _text;
-        public byte[] bytes => System.Text.Encoding.UTF8.GetBytes(_text);
         public override string ToString() => _text;
     }
 }

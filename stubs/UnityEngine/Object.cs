@@ -65,28 +65,11 @@ namespace UnityEngine
             Lifecycle.ScheduleDestroy(obj, t);
         }
 
-        public static void DestroyImmediate(Object obj)
-        {
-            if (IsNull(obj)) return;
-            Lifecycle.DestroyNow(obj);
-        }
-
         public static void DontDestroyOnLoad(Object target)
         {
             var go = target as GameObject ?? (target as Component)?.gameObject;
             if (go == null) return;
             go.transform.root.gameObject.MoveToScene(SceneData.DontDestroyScene());
-        }
-
-        public static T FindObjectOfType<T>() where T : Object
-        {
-            foreach (var go in SceneData.AllActiveObjects())
-            {
-                if (go is T t) return t;
-                foreach (var c in go.components)
-                    if (c is T ct) return ct;
-            }
-            return null;
         }
     }
 

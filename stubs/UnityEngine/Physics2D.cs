@@ -88,11 +88,8 @@ namespace UnityEngine
     public class Rigidbody2D : Component
     {
         [SerializeField] private RigidbodyType2D m_BodyType;
-        [SerializeField] private float m_GravityScale = 1f;
 
         public RigidbodyType2D bodyType { get => m_BodyType; set => m_BodyType = value; }
-        public bool isKinematic { get => m_BodyType == RigidbodyType2D.Kinematic; set => m_BodyType = value ? RigidbodyType2D.Kinematic : RigidbodyType2D.Dynamic; }
-        public float gravityScale { get => m_GravityScale; set => m_GravityScale = value; }
     }
 
     /// <summary>

@@ -133,8 +133,6 @@ namespace UnityEngine.SceneManagement
         public string name => data?.name;
         public int handle => data?.handle ?? 0;
         public bool isLoaded => data != null && data.isLoaded;
-        public bool IsValid() => data != null;
-        public int rootCount => data?.roots.Count ?? 0;
         public GameObject[] GetRootGameObjects() => data == null ? new GameObject[0] : data.roots.ToArray();
 
         public static bool operator ==(Scene a, Scene b) => a.data == b.data;
@@ -145,10 +143,6 @@ namespace UnityEngine.SceneManagement
 
     public static class SceneManager
     {
-        public static int sceneCount => SceneData.loaded.Count;
-        public static Scene GetActiveScene() => new Scene(SceneData.active);
-        public static Scene GetSceneAt(int index) => new Scene(SceneData.loaded[index]);
-
         public static bool SetActiveScene(Scene scene)
         {
             if (!scene.isLoaded) return false;

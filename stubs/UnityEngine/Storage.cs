@@ -45,14 +45,10 @@ namespace UnityEngine
         }
 
         public static int GetInt(string key, int defaultValue = 0) => Values.TryGetValue(key, out var v) && v is int i ? i : defaultValue;
-        public static float GetFloat(string key, float defaultValue = 0f) => Values.TryGetValue(key, out var v) ? v is float f ? f : v is int i ? i : defaultValue : defaultValue;
         public static string GetString(string key, string defaultValue = "") => Values.TryGetValue(key, out var v) && v is string s ? s : defaultValue;
-        public static bool HasKey(string key) => Values.ContainsKey(key);
 
         public static void SetInt(string key, int value) { Values[key] = value; Save(); }
-        public static void SetFloat(string key, float value) { Values[key] = value; Save(); }
         public static void SetString(string key, string value) { Values[key] = value ?? string.Empty; Save(); }
-        public static void DeleteKey(string key) { Values.Remove(key); Save(); }
         public static void DeleteAll() { Values.Clear(); Save(); }
 
         public static void Save()
@@ -194,8 +190,6 @@ namespace UnityEngine
     {
         public static void Log(object message) => Console.Error.WriteLine(message);
         public static void LogFormat(string format, params object[] args) => Console.Error.WriteLine(format, args);
-        public static void LogWarning(object message) => Console.Error.WriteLine("Warning: " + message);
-        public static void LogWarningFormat(string format, params object[] args) => Console.Error.WriteLine("Warning: " + string.Format(format, args));
         public static void LogError(object message) => Console.Error.WriteLine("Error: " + message);
         public static void LogErrorFormat(string format, params object[] args) => Console.Error.WriteLine("Error: " + string.Format(format, args));
         public static void LogException(Exception exception) => Console.Error.WriteLine("Exception: " + exception);

@@ -4,8 +4,6 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum Space { World, Self }
-
     public class Transform : Component, IEnumerable
     {
         private Vector3 _localPosition = Vector3.zero;
@@ -65,9 +63,6 @@ namespace UnityEngine
 
         private static float Div(float a, float b) => b == 0f ? 0f : a / b;
 
-        public Vector3 TransformDirection(Vector3 d) => rotation * d;
-        public Vector3 InverseTransformDirection(Vector3 d) => Quaternion.Inverse(rotation) * d;
-
         public void RotateAround(Vector3 point, Vector3 axis, float angle)
         {
             var q = Quaternion.AngleAxis(angle, axis);
@@ -75,46 +70,12 @@ namespace UnityEngine
             rotation = q * rotation;
         }
 
-        public void Rotate(Vector3 eulers, Space relativeTo = Space.Self)
-        {
-            var q = Quaternion.Euler(eulers);
-            if (relativeTo == Space.Self) localRotation = _localRotation * q;
-            else rotation = q * rotation;
-        }
-
-        public void Rotate(float xAngle, float yAngle, float zAngle, Space relativeTo = Space.Self) => Rotate(new Vector3(xAngle, yAngle, zAngle), relativeTo);
-
-        public void Translate(Vector3 translation, Space relativeTo = Space.Self)
-        {
-            position += relativeTo == Space.Self ? TransformDirection(translation) : translation;
-        }
-
-        public void Translate(float x, float y, float z, Space relativeTo = Space.Self) => Translate(new Vector3(x, y, z), relativeTo);
-
         /// <summary>Setting keeps the world pose, like SetParent(value, true).</summary>
         public Transform parent { get => _parent; set => SetParent(value, true); }
         public Transform root => _parent == null ? this : _parent.root;
         public int childCount => _children.Count;
         public Transform GetChild(int index) => _children[index];
         public int GetSiblingIndex() => _parent == null ? gameObject.sceneData.roots.IndexOf(gameObject) : _parent._children.IndexOf(this);
-
-        public void SetSiblingIndex(int index)
-        {
-            var list = _parent?._children;
-            if (list == null) return;
-            list.Remove(this);
-            list.Insert(System.Math.Max(0, System.Math.Min(index, list.Count)), this);
-        }
-
-        public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
-        public void SetAsFirstSibling() => SetSiblingIndex(0);
-
-        public bool IsChildOf(Transform parent)
-        {
-            for (var t = this; t != null; t = t._parent)
-                if (t == parent) return true;
-            return false;
-        }
 
         public void SetParent(Transform parent) => SetParent(parent, true);
 
@@ -194,11 +155,6 @@ namespace UnityEngine
                 t = next;
             }
             return t;
-        }
-
-        public void DetachChildren()
-        {
-            foreach (var child in _children.ToArray()) child.parent = null;
         }
 
         public IEnumerator GetEnumerator() => _children.ToArray().GetEnumerator();
