@@ -14,9 +14,9 @@ public static class SlingDriftUi
     public static UI Build(GameStart gameStart, SlingDriftGamePlay gamePlay)
     {
         var backs = new GameObject("Backs");
-        Ui("Up", backs.transform, 0, 0).AddComponent<Image>();
-        Ui("Down", backs.transform, 0, 0).AddComponent<Image>();
-        var tx = Ui("Tx", backs.transform, 0, 0);
+        Scenes.Ui("Up", backs).AddComponent<Image>();
+        Scenes.Ui("Down", backs).AddComponent<Image>();
+        var tx = Scenes.Ui("Tx", backs);
         tx.AddComponent<Image>();
         tx.AddComponent<Animator>().enabled = false;
         tx.SetActive(false);
@@ -28,75 +28,74 @@ public static class SlingDriftUi
         root.transform.position = new Vector3(Screen.width / 2f, Screen.height / 2f, 0);
         var ui = root.AddComponent<UI>();
         ui.slingDriftGamePlay = gamePlay;
-        var t = root.transform;
 
         // The coin counter and the coin shop.
-        var gold = Ui("Gold", t, -400, 860);
-        Label(gold.transform, "GoldText", "0");
-        Button(gold.transform, "BuygoldButton", "+", ui.OnShopButton);
-        var shop = Ui("Shop", t, 0, 0);
+        var gold = Scenes.Ui("Gold", root, -400, 860);
+        Label(gold, "GoldText", "0");
+        Scenes.Button("BuygoldButton", gold, ui.OnShopButton, "+");
+        var shop = Scenes.Ui("Shop", root);
         var packs = new[] { "item01", "item02", "item03", "item04", "item05", "special01", "special02", "special03" };
         for (int i = 0; i < packs.Length; i++)
         {
             var pack = packs[i];
-            Button(shop.transform, pack, pack, () => ui.OnBuy(pack), 0, 600 - i * 150);
+            Scenes.Button(pack, shop, () => ui.OnBuy(pack), pack, 0, 600 - i * 150);
         }
         shop.SetActive(false);
-        Button(t, "OffShopButton", "X", ui.OffShopButton, 450, 860).SetActive(false);
+        Scenes.Button("OffShopButton", root, ui.OffShopButton, "X", 450, 860).SetActive(false);
 
         // The start menu.
-        Animated(Button(t, "CarShopButton", "GARAGE", ui.OnCarShopButton, 0, -500));
-        var start = Ui("Start", t, 0, -200);
-        var play = Animated(Button(start.transform, "Start", null, () => ui.OnStartButton(false)));
-        Scenes.Set(Localized(play.transform, "Text"), "_localizationKey", "PLAY");
-        Animated(Button(start.transform, "Endless", "ENDLESS", () => ui.OnStartButton(true), 0, -150));
-        var music = Ui("Music", t, 450, 760);
-        var musicOn = Button(music.transform, "On", "MUSIC ON", null);
-        var musicOff = Button(music.transform, "Off", "MUSIC OFF", null);
+        Animated(Scenes.Button("CarShopButton", root, ui.OnCarShopButton, "GARAGE", 0, -500));
+        var start = Scenes.Ui("Start", root, 0, -200);
+        var play = Animated(Scenes.Button("Start", start, () => ui.OnStartButton(false), null));
+        Scenes.Set(Localized(play, "Text"), "_localizationKey", "PLAY");
+        Animated(Scenes.Button("Endless", start, () => ui.OnStartButton(true), "ENDLESS", 0, -150));
+        var music = Scenes.Ui("Music", root, 450, 760);
+        var musicOn = Scenes.Button("On", music, null, "MUSIC ON");
+        var musicOff = Scenes.Button("Off", music, null, "MUSIC OFF");
         musicOn.GetComponent<Button>().onClick.AddListener(() => { ui.ControlMusic(0); musicOn.SetActive(false); musicOff.SetActive(true); });
         musicOff.GetComponent<Button>().onClick.AddListener(() => { ui.ControlMusic(1); musicOff.SetActive(false); musicOn.SetActive(true); });
         musicOff.SetActive(false);
 
         // Progress: the slider with the level number, or the endless counter.
-        var slider = Animated(Ui("Slider", t, 0, 760));
-        Ui("SliderSprite", slider.transform, 0, 0).AddComponent<Image>().fillAmount = 0;
-        Label(Ui("SliderNum", slider.transform, -300, 0).transform, "Num", "1");
-        var endless = Animated(Ui("EndlessNum", t, 0, 760));
-        Label(endless.transform, "Num", "0");
+        var slider = Animated(Scenes.Ui("Slider", root, 0, 760));
+        Scenes.Ui("SliderSprite", slider).AddComponent<Image>().fillAmount = 0;
+        Label(Scenes.Ui("SliderNum", slider, -300, 0), "Num", "1");
+        var endless = Animated(Scenes.Ui("EndlessNum", root, 0, 760));
+        Label(endless, "Num", "0");
         endless.SetActive(false);
 
-        Button(t, "PauseButton", "II", ui.OnPauseButton, 450, 860).SetActive(false);
-        var pause = Ui("Pause", t, 0, 0);
-        Scenes.Set(Localized(pause.transform, "Title"), "_localizationKey", "PAUSE");
-        Button(pause.transform, "Continue", "CONTINUE", () => ui.OnContinueButton(false), 0, -200);
+        Scenes.Button("PauseButton", root, ui.OnPauseButton, "II", 450, 860).SetActive(false);
+        var pause = Scenes.Ui("Pause", root);
+        Scenes.Set(Localized(pause, "Title"), "_localizationKey", "PAUSE");
+        Scenes.Button("Continue", pause, () => ui.OnContinueButton(false), "CONTINUE", 0, -200);
         pause.SetActive(false);
 
-        var fail = Ui("Fail", t, 0, 0);
-        Label(fail.transform, "Text", "CRASHED");
-        Button(fail.transform, "VideoSprite", "REVIVE (VIDEO)", () => ui.OnContinueButton(true), 0, -150);
-        Button(fail.transform, "Retry", "RETRY", ui.OnRetryButton, 0, -300);
+        var fail = Scenes.Ui("Fail", root);
+        Label(fail, "Text", "CRASHED");
+        Scenes.Button("VideoSprite", fail, () => ui.OnContinueButton(true), "REVIVE (VIDEO)", 0, -150);
+        Scenes.Button("Retry", fail, ui.OnRetryButton, "RETRY", 0, -300);
         fail.SetActive(false);
 
-        var finish = Ui("Finish", t, 0, 0);
-        Label(Ui("Finish", finish.transform, 0, 200).transform, "Text", "");
-        Button(Ui("Next", finish.transform, 0, -300).transform, "NextButton", "NEXT +25", () => ui.OnNextButton(false));
-        Button(Ui("Video", finish.transform, 0, -150).transform, "VideoButton", "VIDEO +50", () => ui.OnNextButton(true));
+        var finish = Scenes.Ui("Finish", root);
+        Label(Scenes.Ui("Finish", finish, 0, 200), "Text", "");
+        Scenes.Button("NextButton", Scenes.Ui("Next", finish, 0, -300), () => ui.OnNextButton(false), "NEXT +25");
+        Scenes.Button("VideoButton", Scenes.Ui("Video", finish, 0, -150), () => ui.OnNextButton(true), "VIDEO +50");
         finish.SetActive(false);
 
-        var countdown = Ui("Countdown", t, 0, 0);
-        Label(countdown.transform, "CountdownText", "");
+        var countdown = Scenes.Ui("Countdown", root);
+        Label(countdown, "CountdownText", "");
         countdown.SetActive(false);
 
-        var perfect = Label(t, "Perfect", "");
+        var perfect = Label(root, "Perfect", "");
         perfect.transform.localPosition = new Vector3(0, 400, 0);
         perfect.AddComponent<Animator>().enabled = false;
-        Label(t, "NewGold", "+50").SetActive(false);
+        Label(root, "NewGold", "+50").SetActive(false);
 
         // The car shop: the icons (InitGrid) in a scroll view, dragged past the fixed pointer.
-        var carShop = Ui("CarShop", t, 0, 0);
-        var scroll = Ui("Scroll", carShop.transform, 0, 0);
+        var carShop = Scenes.Ui("CarShop", root);
+        var scroll = Scenes.Ui("Scroll", carShop);
         scroll.GetComponent<RectTransform>().sizeDelta = new Vector2(1080, 300);
-        var grid = Ui("Grid", scroll.transform, 0, 0);
+        var grid = Scenes.Ui("Grid", scroll);
         var scrollRect = scroll.AddComponent<ScrollRect>();
         scrollRect.content = grid.GetComponent<RectTransform>();
         var initGrid = grid.AddComponent<InitGrid>();
@@ -105,17 +104,16 @@ public static class SlingDriftUi
             initGrid.UiSprites.Add(new Sprite { name = "Sling" + i });
         }
         grid.GetComponent<RectTransform>().sizeDelta = new Vector2(initGrid.UiSprites.Count * initGrid.Spacing, 300);
-        var arrow = Ui("Arrow", carShop.transform, 0, 0);
+        var arrow = Scenes.Ui("Arrow", carShop);
         arrow.AddComponent<UiArrow>();
         arrow.AddComponent<Rigidbody2D>().bodyType = RigidbodyType2D.Kinematic;
         var pointer = arrow.AddComponent<BoxCollider2D>();
         pointer.isTrigger = true;
         pointer.size = new Vector2(10, 10);
-        var buy = Button(carShop.transform, "BuyButton", "", ui.OffCarShopButton, 0, -300);
-        buy.AddComponent<Image>();
-        Label(carShop.transform, "NewVehicle", "NEW VEHICLE!").transform.localPosition = new Vector3(0, 300, 0);
+        Scenes.Button("BuyButton", carShop, ui.OffCarShopButton, "", 0, -300);
+        Label(carShop, "NewVehicle", "NEW VEHICLE!").transform.localPosition = new Vector3(0, 300, 0);
         carShop.SetActive(false);
-        Button(t, "OffCarShopButton", "CLOSE", ui.OffCarShopObj, 450, -900).SetActive(false);
+        Scenes.Button("OffCarShopButton", root, ui.OffCarShopObj, "CLOSE", 450, -900).SetActive(false);
 
         gameStart.ui = ui;
         gameStart.initGrid = initGrid;
@@ -124,34 +122,16 @@ public static class SlingDriftUi
         return ui;
     }
 
-    private static GameObject Ui(string name, Transform parent, float x, float y)
+    private static GameObject Label(GameObject parent, string name, string text)
     {
-        var go = new GameObject(name, typeof(RectTransform));
-        go.transform.SetParent(parent, false);
-        go.GetComponent<RectTransform>().anchoredPosition = new Vector2(x, y);
-        return go;
-    }
-
-    private static GameObject Label(Transform parent, string name, string text)
-    {
-        var go = Ui(name, parent, 0, 0);
+        var go = Scenes.Ui(name, parent);
         go.AddComponent<Text>().text = text;
         return go;
     }
 
-    private static LocalizationText Localized(Transform parent, string name)
+    private static LocalizationText Localized(GameObject parent, string name)
     {
-        return Ui(name, parent, 0, 0).AddComponent<LocalizationText>();
-    }
-
-    /// <summary>A button with a child label "Text" (none when text is null); onClick calls call.</summary>
-    private static GameObject Button(Transform parent, string name, string text, UnityEngine.Events.UnityAction call, float x = 0, float y = 0)
-    {
-        var go = Ui(name, parent, x, y);
-        var button = go.AddComponent<Button>();
-        if (call != null) { button.onClick.AddListener(call); }
-        if (text != null) { Label(go.transform, "Text", text); }
-        return go;
+        return Scenes.Ui(name, parent).AddComponent<LocalizationText>();
     }
 
     /// <summary>Its exit animation waits disabled until UI.OnAnimation turns it on.</summary>
