@@ -79,6 +79,8 @@ public class CarTests
         Assert.False(game.isUplevel);
         Assert.True(_laid.Count(x => IsCurve(Kind(x))) > Json.curve[6]);
         Assert.DoesNotContain(_laid, x => x.transform.Find("Finish(Clone)") != null);
+        // The endless map outgrows the pools: pieces the car has left are laid again.
+        Assert.True(_laid.Count > _laid.Distinct().Count());
         Assert.True(game.ui.CurveNum > 0);
         Assert.Equal(game.ui.CurveNum.ToString(), GameObject.Find("UI/EndlessNum/Num").GetComponent<Text>().text);
     }
@@ -122,8 +124,7 @@ public class CarTests
             Assert.Equal("Tarck", kinds.Last());
             Assert.NotNull(_laid.Last().transform.Find("Finish(Clone)"));
 
-            // Pieces the car has left go back to their pool (CurveTarget) and are laid again.
-            Assert.True(_laid.Count > _laid.Distinct().Count());
+            // Pieces the car has left go back to their pool (CurveTarget).
             Assert.Contains(game.Prefabs.Cast<Transform>(), x => _laid.Contains(x.gameObject));
         }
     }
