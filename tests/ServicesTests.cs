@@ -53,8 +53,6 @@ public class ServicesTests : IDisposable
 
     private const BindingFlags Any = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
 
-    private static void Set(object target, string field, object value) => target.GetType().GetField(field, Any).SetValue(target, value);
-
     private static T Add<T>(Component parent, string name) where T : Component
     {
         var go = new GameObject(name);
@@ -70,16 +68,16 @@ public class ServicesTests : IDisposable
         {
             var go = new GameObject("GameMgr");
             _ads = go.AddComponent<MopubService>();
-            Set(_ads, "_androidAdUnits", new MopubService.AdUnits { banner = new[] { "b1" }, interstitial = new[] { "i1" }, rewardedVideo = new[] { "v1" } });
+            Scenes.Set(_ads, "_androidAdUnits", new MopubService.AdUnits { banner = new[] { "b1" }, interstitial = new[] { "i1" }, rewardedVideo = new[] { "v1" } });
             var iap = go.AddComponent<UnityPurchaseService>();
             var cfg = Activator.CreateInstance(typeof(UnityPurchaseService).GetField("_androidProductConfig", Any).FieldType);
-            Set(cfg, "consumableProducts", new string[0]);
-            Set(cfg, "nonconsumableProducts", nonconsumables);
-            Set(iap, "_androidProductConfig", cfg);
+            Scenes.Set(cfg, "consumableProducts", new string[0]);
+            Scenes.Set(cfg, "nonconsumableProducts", nonconsumables);
+            Scenes.Set(iap, "_androidProductConfig", cfg);
             _strategy = go.AddComponent<ShowAdStrategy>();
-            Set(_strategy, "_androidStrategy", new ShowAdStrategy.PlatformStrategyConfig { restartCnt = restartCnt, playDuration = playDuration });
+            Scenes.Set(_strategy, "_androidStrategy", new ShowAdStrategy.PlatformStrategyConfig { restartCnt = restartCnt, playDuration = playDuration });
             _mgr = go.AddComponent<GameMgr>();
-            Set(_mgr, "_loadGamePlay", new UnityEvent());
+            Scenes.Set(_mgr, "_loadGamePlay", new UnityEvent());
 
             var ui = new GameObject("Canvas").AddComponent<CommonUIService>();
             ui.gamePlayPanelController = ui.gameObject.AddComponent<GamePlayPanelController>();
@@ -90,13 +88,13 @@ public class ServicesTests : IDisposable
             var animator = bar.gameObject.AddComponent<Animator>();
             animator.enabled = false;
             Add<Text>(bar, "Text");
-            Set(ui, "_loadingPanel", loading);
-            Set(ui, "_noticeBarAnimator", animator);
+            Scenes.Set(ui, "_loadingPanel", loading);
+            Scenes.Set(ui, "_noticeBarAnimator", animator);
             _setting = Add<Setting>(ui, "SettingPanel");
-            Set(_setting, "_iapErrMsg", "Purchase failed");
-            Set(_setting, "_noAdProductName", "noad");
-            Set(_setting, "_soundToggle", Add<Toggle>(_setting, "SoundToggle"));
-            Set(_setting, "_adService", _ads);
+            Scenes.Set(_setting, "_iapErrMsg", "Purchase failed");
+            Scenes.Set(_setting, "_noAdProductName", "noad");
+            Scenes.Set(_setting, "_soundToggle", Add<Toggle>(_setting, "SoundToggle"));
+            Scenes.Set(_setting, "_adService", _ads);
         });
         EngineHost.LoadScene("Main");
     }
