@@ -12,8 +12,9 @@ using UnityEngine;
 /// +x; the 180 is entered heading -x on y = 0 and turns right round (0, 4.55) onto y = 9.1 heading
 /// +x; the 360, laid 18.73 further on than the others, is entered heading +y on x = 0 and loops
 /// left round (-3, -11.95) onto y = -14.95 heading +x, crossing its own way in. Walls stand 1.5
-/// either side of the lanes, so a car that does not swing, or leaves the swing far from the heading
-/// Curve gives, runs into one.
+/// either side of the lanes and close every curve on both sides (inside a 90, boxes whose corners
+/// lie on the lane's inner edge), so a car that does not swing, leaves the swing far from the
+/// heading Curve gives, or takes that heading at a curve's entry, runs into one.
 /// </summary>
 public static class SlingDriftScene
 {
@@ -208,8 +209,10 @@ public static class SlingDriftScene
         Curve(go, new Vector2(4.55f, 2.09f), (-2f, 1.59f, 7f, 9f), (2f, 6.64f - W, 7f, 6.64f + W), new Vector2(7.5f, 6.64f));
         Wall(go.transform, "Collider0", -W - T, -2.125f, -W, 6.64f + W + T);
         Wall(go.transform, "Collider1", -W - T, 6.64f + W, 8.775f, 6.64f + W + T);
-        Wall(go.transform, "Collider2", W, -2.125f, W + T, 1f);
-        Wall(go.transform, "Collider3", 3f, 6.64f - W - T, 8.775f, 6.64f - W);
+        Wall(go.transform, "Collider2", W, -2.125f, W + T, 2.09f);
+        Wall(go.transform, "Collider3", 4.55f, 6.64f - W - T, 8.775f, 6.64f - W);
+        // The inside of the turn, its outer corner on the lane's inner edge (radius 4.55 - W).
+        Wall(go.transform, "Collider4", 2.39f, 2.09f, 4.55f, 4.25f);
         return go;
     }
 

@@ -71,6 +71,33 @@ public class CarTests
     }
 
     [Fact]
+    public void ACarThatTurnsAtTheNextCurvesEntryMeetsAWall()
+    {
+        // A tap in the first curve's release zone once the car has left that curve leaves
+        // isExistRotate set: the car takes the next curve's exit heading at its entry. That curve
+        // is random; a 90 must stop the car with its own walls, a 180 sends it back to the first.
+        for (bool sawCurve90 = false; !sawCurve90; Fresh())
+        {
+            Scenes.Boot();
+            foreach (var command in new[] { "wait 1", "click UI/Start/Start", "hold", "wait 2.1", "release", "hold", "release" })
+            {
+                Program.Command(command);
+            }
+            var move = GameStart.Instance.move;
+            var first = move.Target;
+            for (int frame = 0; frame < 300 && move.Target == first; frame++) { EngineHost.Step(); }
+            var next = move.Target;
+            Program.Command("wait 10");
+            Assert.NotSame(first, next);
+            Assert.Equal(2, GameStart.Instance.ui.CurveNum);
+            Assert.False(move.isStart);
+            Assert.NotNull(GameObject.Find("UI/Fail"));
+            sawCurve90 = Kind(next.transform.parent.gameObject).Contains("Curve90");
+            if (sawCurve90) { Assert.Same(next, move.Target); }
+        }
+    }
+
+    [Fact]
     public void EndlessModePastLevelFiveLaysPastTheLevelsCurvesAndCountsThem()
     {
         var game = Play(6, "Endless", 30);   // level 7 has 8 curves
