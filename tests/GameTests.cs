@@ -42,7 +42,11 @@ public class GameTests
     [Fact]
     public void FixedMapLaysOutWithItsFinishLine()
     {
-        Boot("LondingMap");
+        Fresh();
+        var map = Resources.Load<MapConfig>("25");   // names as copies in the editor get them
+        map.MapObjectNames = map.MapObjectNames.Select((x, i) => $"{x} ({i})").ToArray();
+        Scenes.Boot("LondingMap");
+        EngineHost.Run(1.5f);
         Assert.Equal(7, G.Tarcks.childCount);
         Assert.Equal(3f, G.ui.CurveNumMax);
         Assert.True(G.Tarcks.GetChild(3).position == new Vector3(15.15f, 30.89f, 0));
@@ -53,15 +57,39 @@ public class GameTests
     }
 
     [Fact]
-    public void JsonReadsLevelKeysWithThreeAndTwoPaddingZeros()
+    public void JsonReadsLevelKeysPaddedToFourDigits()
     {
         Fresh();
         new GameObject("Json").AddComponent<Json>().OnAwake();
-        var file = JObject.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Resources/SlingDrift/Json/sling_dict.json")));
+        var path = Path.Combine(AppContext.BaseDirectory, "Resources/SlingDrift/Json/sling_dict.json");
+        var text = File.ReadAllText(path);
+        var file = JObject.Parse(text);
         Assert.Equal(file.Count, Json.curve.Count);
         Assert.Equal((int)file["level_0009"]["curve"], Json.curve[8]);
         Assert.Equal((int)file["level_0010"]["curve"], Json.curve[9]);
         Assert.Equal((int)file["level_0010"]["360"], Json._360[9]);
+
+        // A table of a thousand levels and more: "level_0100", "level_1000" on.
+        var big = new JObject();
+        for (int i = 1; i <= 1001; i++)
+        {
+            big[$"level_{i:D4}"] = file["level_0001"].DeepClone();
+            big[$"level_{i:D4}"]["curve"] = i;
+        }
+        void Clear() => Array.ForEach(new[] { Json._180, Json._360, Json._90, Json.b_interval, Json.curve, Json.m_interval, Json.reward }, x => x.Clear());
+        try
+        {
+            File.WriteAllText(path, big.ToString());
+            Fresh();
+            Clear();
+            new GameObject("Json").AddComponent<Json>().OnAwake();
+            Assert.Equal(Enumerable.Range(1, 1001), Json.curve);
+        }
+        finally
+        {
+            File.WriteAllText(path, text);
+            Clear();
+        }
     }
 
     [Fact]
@@ -90,6 +118,10 @@ public class GameTests
         Ui("CarShop/Scroll/Grid").localPosition += new Vector3(-2 * G.initGrid.Spacing, 0, 0);
         EngineHost.Step();
         Assert.Equal(("150", true, G.BuyButtonSprite1), (Text("CarShop/BuyButton/Text"), buy.GetComponent<Button>().enabled, buy.sprite));
+        Click("OffCarShopButton");   // closing buys nothing
+        Assert.Equal((200, 0), (PlayerPrefs.GetInt("Gold"), PlayerPrefs.GetInt("Sling2Buy")));
+        Click("CarShopButton");
+        EngineHost.Step();
         Click("CarShop/BuyButton");
         Assert.Equal((50, 1, "50"), (PlayerPrefs.GetInt("Gold"), PlayerPrefs.GetInt("Sling2Buy"), Text("Gold/GoldText")));
         Assert.Equal(("CHOOSE", G.BuyButtonSprite2), (Text("CarShop/BuyButton/Text"), buy.sprite));
@@ -133,6 +165,7 @@ public class GameTests
         Assert.Equal((true, true), Flags("Curve90(Clone)1", 0, 0, 0));
         Assert.Equal((false, false), Flags("Curve90Long", 180, 0, 270));
         Assert.Equal((false, true), Flags("Curve90", 0, 180, 0));
+        Assert.Equal((true, false), Flags("TempCurve90()", 0, 0, 90));
         Assert.Equal((true, true), Flags("Curve180", 180, 180, 180));
         Assert.Equal((false, true), Flags("Curve180", 180, 0, 180));
         Assert.Equal((true, false), Flags("Curve360", 0, 180, 90));

@@ -72,6 +72,13 @@ public class LibraryTests
         Assert.Equal(-300, X("Library/Pages/Content"));
         Run("drag Library/Pages 160 0", "wait 0.5");
         Assert.Equal(0, X("Library/Pages/Content"));
+
+        // Overscrolling past the first or the last page stays there.
+        Run("drag Library/Pages 200 0", "wait 0.5");
+        Assert.Equal(0, X("Library/Pages/Content"));
+        Run("drag Library/Pages -200 0", "wait 0.5", "drag Library/Pages -200 0", "wait 0.5", "drag Library/Pages -200 0", "wait 0.5");
+        Assert.Equal(-600, X("Library/Pages/Content"));
+        Assert.Equal(new[] { 1f, 1f, 1.5f }, Find("Library/Pages/Pagination").Cast<Transform>().Select(x => x.localScale.x));
     }
 
     [Fact]

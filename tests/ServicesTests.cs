@@ -128,6 +128,9 @@ public class ServicesTests : IDisposable
         BuildMain(new[] { Id + ".noad" }, restartCnt: 2);
         EngineHost.Run(3.5f);
         var gamePlay = (RecordingGamePlay)_mgr.curGamePlay;
+        _strategy.enabled = false;   // a game play handed in while disabled is listened to once
+        _strategy.curGamePlay = gamePlay;
+        _strategy.enabled = true;
         gamePlay.Replay();
         Assert.DoesNotContain("[ad] interstitial", Printed);
         gamePlay.Replay();
@@ -138,20 +141,18 @@ public class ServicesTests : IDisposable
     }
 
     [Fact]
-    public void WillShowPopupAd_ReadyAd_OrPlayTimeUp()
+    public void WillShowPopupAd_NeedsAReadyAd_ThenReplaysOrPlayTimeUp()
     {
         MoPubAndroid.TestFailNextRequests(1000);
-        BuildMain(new[] { Id + ".noad" }, restartCnt: 0, playDuration: 10);
-        EngineHost.Run(5f);
-        Assert.False(_strategy.willShowPopupAd);    // no ad loaded, time not up
-        EngineHost.Run(6f);
-        Assert.True(_strategy.willShowPopupAd);     // play time up
-        EngineHost.SetApplicationPause(true);
-        EngineHost.SetApplicationPause(false);
-        Assert.False(_strategy.willShowPopupAd);    // resuming restarts the play time
+        BuildMain(new[] { Id + ".noad" }, playDuration: 10);
+        EngineHost.Run(11f);
+        Assert.False(_strategy.willShowPopupAd);    // play time up, but no ad loaded
         MoPubAndroid.TestFailNextRequests(0);
         EngineHost.Run(6.5f);                       // a retry loads
         Assert.True(_ads.isInterstitialAdReady && _strategy.willShowPopupAd);
+        EngineHost.SetApplicationPause(true);
+        EngineHost.SetApplicationPause(false);
+        Assert.False(_strategy.willShowPopupAd);    // resuming restarts the play time
     }
 
     [Fact]

@@ -190,7 +190,7 @@ namespace SlingDrift
             isY = false;
             isZ = false;
             var curve = name.Split('(')[0];
-            if (curve == "Curve90" || curve == "Curve90Temp" || curve == "Curve90Long")
+            if (curve == "Curve90" || curve == "TempCurve90" || curve == "Curve90Long")
             {
                 // This exact rotation leaves both flags false.
                 if (X == 180 && Y == 0 && Z == 270)

@@ -4,6 +4,8 @@ namespace SlingDrift
 {
     public class ExistRotate : MonoBehaviour
     {
+        private bool isMouseUp;
+        private bool isStepMouseUp;
         void Start()
         {
 
@@ -11,7 +13,15 @@ namespace SlingDrift
 
         void Update()
         {
+            // Trigger callbacks come with the physics steps, and a frame may have none, so a
+            // release is kept for the next step.
+            if (Input.GetMouseButtonUp(0)) { isMouseUp = true; }
+        }
 
+        void FixedUpdate()
+        {
+            isStepMouseUp = isMouseUp;
+            isMouseUp = false;
         }
 
         private void OnTriggerEnter2D(Collider2D collision)
@@ -19,9 +29,9 @@ namespace SlingDrift
         }
         private void OnTriggerStay2D(Collider2D collision)
         {
-            // Button release is checked every frame while overlapping, so letting go inside this
+            // A release is checked every physics step while overlapping, so letting go inside this
             // zone releases the car from the curve.
-            if (collision.name == "Player" && Input.GetMouseButtonUp(0))
+            if (collision.name == "Player" && isStepMouseUp)
             {
                 GameStart.Instance.move.isExistRotate = true;
                 // Hides the sibling "Tag" object once the release here has been used.

@@ -29,8 +29,16 @@ namespace SlingDrift
             for (int i = 0; i < jsonObject.Count; i++)
             {
                 // Keys are zero-padded to four digits: level 7 gives "level_0007", level 12 gives
-                // "level_0012"; from level 100 on this prefix yields five digits.
-                if (i + 1 >= 10)
+                // "level_0012", level 123 gives "level_0123".
+                if (i + 1 >= 1000)
+                {
+                     number = "level_";
+                }
+                else if (i + 1 >= 100)
+                {
+                     number = "level_0";
+                }
+                else if (i + 1 >= 10)
                 {
                      number ="level_00";
                 }

@@ -25,9 +25,9 @@ namespace SlingDrift {
             int curveNum = 0;
             // --判断物体类别进行加载---
             for ( int i = 0; i < mapConfig.MapInfo.Length; i++ ) {
-                // Text before the first '(' is compared, so names like "Curve90 (3)" still match
-                // their prefab.
-                switch ( mapConfig.GetMapObjectNames( i ).Split('(')[0] ) {
+                // Text before the first '(' is compared, trimmed, so names like "Curve90 (3)" still
+                // match their prefab.
+                switch ( mapConfig.GetMapObjectNames( i ).Split('(')[0].Trim() ) {
                     case "Curve90":
                         // 弯道的数量++
                         curveNum++;

@@ -213,7 +213,11 @@ namespace SlingDrift
         {
             this.OffCarShopButtonObj.SetActive(false);
             this.UiCarShop.SetActive(false);
-            this.OffCarShopButton();
+            // Closing chooses an owned vehicle under the pointer, but never buys one.
+            if (this.IntPriceTag != 0)
+            {
+                this.OffCarShopButton();
+            }
             this.UiCarShopButton.GetComponent<Button>().enabled = true;
             this.UiStartButton.GetComponent<Button>().enabled = true;
             this.UiEndlessButton.GetComponent<Button>().enabled = true;

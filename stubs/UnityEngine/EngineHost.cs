@@ -30,7 +30,7 @@ namespace UnityEngine
         /// <summary>Loads synchronously as the only scene (objects kept by DontDestroyOnLoad stay).</summary>
         public static void LoadScene(string name) => SceneData.Load(name, LoadSceneMode.Single);
 
-        /// <summary>One frame of 1/60 s: scene loads, Start, Update, invokes, coroutines, LateUpdate, 2D triggers, end-of-frame coroutines, destroys.</summary>
+        /// <summary>One frame of 1/60 s: scene loads, Start, Update, invokes, coroutines, LateUpdate, FixedUpdate, 2D triggers, end-of-frame coroutines, destroys.</summary>
         public static void Step()
         {
             Time.frameCount++;
@@ -42,6 +42,7 @@ namespace UnityEngine
             Invokes.Run();
             Coroutines.Run(false);
             Lifecycle.CallAll("LateUpdate");
+            Lifecycle.CallAll("FixedUpdate");
             Physics2D.Run();
             Coroutines.Run(true);
             Lifecycle.RunDestroys();

@@ -32,7 +32,11 @@ namespace GameFramework.Strategy
                 }
 
                 _curGamePlay = value;
-                AddListenerToGamePlay(_curGamePlay);
+                // While disabled, OnEnable subscribes it.
+                if (isActiveAndEnabled)
+                {
+                    AddListenerToGamePlay(_curGamePlay);
+                }
             }
         }
 
@@ -40,8 +44,8 @@ namespace GameFramework.Strategy
         {
             get
             {
-                return _adService.isInterstitialAdReady && _curReplayCnt >= _curStrategyCfg.restartCnt ||
-                       Time.time - _curTime > _curStrategyCfg.playDuration;
+                return _adService.isInterstitialAdReady && (_curReplayCnt >= _curStrategyCfg.restartCnt ||
+                       Time.time - _curTime > _curStrategyCfg.playDuration);
             }
         }
 
@@ -65,7 +69,11 @@ namespace GameFramework.Strategy
 
             _adService.OnInterstitialAdClose += OnInterstitialAdClose;
 
+#if UNITY_IOS
+            _curStrategyCfg = _iosStrategy;
+#else
             _curStrategyCfg = _androidStrategy;
+#endif
         }
 
         private void OnInterstitialAdClose()

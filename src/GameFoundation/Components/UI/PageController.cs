@@ -50,7 +50,8 @@ namespace GameFoundation.Components.UI
                 return;                
             }
             
-            var diff = _scrollRect.horizontalNormalizedPosition - _curHorizontalNormalizePos;
+            // Elastic scrolling may pull past either end; the first and last pages are the limits.
+            var diff = Mathf.Clamp01(_scrollRect.horizontalNormalizedPosition) - _curHorizontalNormalizePos;
             var absDiff = Mathf.Abs(diff);
             // Dragging past half a page moves one page in the drag direction; otherwise the view
             // snaps back to the current page.
