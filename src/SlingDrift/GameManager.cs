@@ -25,7 +25,7 @@ namespace SlingDrift
         public int ArrayTarcklongNum;
         private int ArrayTarcklongNumMax = 10;
         private Vector2 InfoV2 = new Vector2(0, 20);
-        private Vector3 InfoV3 = new Vector3(0, 0, 0);
+        private Vector3 InfoV3 = Vector3.zero;
         List<GameObject> ArrayCurve90 = new List<GameObject>();//0号尾部加长赛道（90度弯）
         List<GameObject> ArrayTempCurve90 = new List<GameObject>();//临时创建0号尾部加长赛道（90度弯）
         List<GameObject> ArrayCurveLong90 = new List<GameObject>();//2号尾部加长赛道（90度弯）
@@ -43,9 +43,9 @@ namespace SlingDrift
         private CameraColloder cameraColloder;
         private float PositionX;
         private float PositionY;
-        private float RoattionX;
-        private float RoattionY;
-        private float RoattionZ;
+        private float RotationX;
+        private float RotationY;
+        private float RotationZ;
         private float TarckShowNum;
         private float RangeDirection;
         private bool isCurve180;
@@ -54,7 +54,7 @@ namespace SlingDrift
         public List<int> TypeNum = new List<int>();
         private bool isMapOver;
         private string TempTag = "+Y";
-        List<GameObject> ShowObjcets = new List<GameObject>();//显示赛道
+        List<GameObject> ShowObjects = new List<GameObject>();//显示赛道
         private bool isCreate = true;//判断是否生成地图
         List<GameObject> TempArrays = new List<GameObject>();
         [HideInInspector]
@@ -118,14 +118,14 @@ namespace SlingDrift
             while (isCreate)
             {
                 yield return new WaitForSeconds(0.1f);
-                yield return new WaitUntil(isTrue);
+                yield return new WaitUntil(isPoolReady);
                 CreateMap();
             }
         }
         /// <summary>
         /// 各赛道池剩余数量足够时返回真
         /// </summary>
-        private bool isTrue()
+        private bool isPoolReady()
         {
             // Every pool counter must stay above 2 before another piece is laid. CreateMap
             // decrements these counters and SetTemp90Long adjusts them, so generation pauses here
@@ -156,13 +156,13 @@ namespace SlingDrift
             tarckType = TarckType.TarckY;
             // Every pool is filled up front with inactive copies. Later, CreateMap takes pieces by
             // their CurveTarget.isShow flag and never instantiates new ones.
-            InitObjcet(Curve90LongInitMax, GameStart.Instance.Curve90LongTemp, ArrayCurveLong90);
-            InitObjcet(TarckInitMax, GameStart.Instance.Tarck, ArrayTarck);
-            InitObjcet(Curve90InitMax, GameStart.Instance.Curve90, ArrayCurve90);
-            InitObjcet(Curve180InitMax, GameStart.Instance.Curve180, ArrayCurve180);
-            InitObjcet(Curve360InitMax, GameStart.Instance.Curve360, ArrayCurve360);
-            InitObjcet(TempCurve90InitMax, GameStart.Instance.Curve90, ArrayTempCurve90);
-            InitObjcet(TarcklongInitMax, GameStart.Instance.Tarcklong, ArrayTarcklong);
+            InitObject(Curve90LongInitMax, GameStart.Instance.Curve90LongTemp, ArrayCurveLong90);
+            InitObject(TarckInitMax, GameStart.Instance.Tarck, ArrayTarck);
+            InitObject(Curve90InitMax, GameStart.Instance.Curve90, ArrayCurve90);
+            InitObject(Curve180InitMax, GameStart.Instance.Curve180, ArrayCurve180);
+            InitObject(Curve360InitMax, GameStart.Instance.Curve360, ArrayCurve360);
+            InitObject(TempCurve90InitMax, GameStart.Instance.Curve90, ArrayTempCurve90);
+            InitObject(TarcklongInitMax, GameStart.Instance.Tarcklong, ArrayTarcklong);
             // The first straight piece is the starting piece. Its "+Y" tag seeds the direction
             // logic, and TempArrays pointing at ArrayTarck makes the first piece count as a
             // straight.
@@ -182,7 +182,7 @@ namespace SlingDrift
         /// 初始化添加赛道
         /// </summary>
 
-        public void InitObjcet(int Max, GameObject Game, List<GameObject> Games)
+        public void InitObject(int Max, GameObject Game, List<GameObject> Games)
         {
             for (int i = 0; i < Max; i++)
             {
@@ -244,18 +244,17 @@ namespace SlingDrift
             }
 
             CurveTarget curveTarget = TempGame.GetComponent<CurveTarget>();
-            curveTarget.X = RoattionX;
-            curveTarget.Y = RoattionY;
-            curveTarget.Z = RoattionZ;
+            curveTarget.X = RotationX;
+            curveTarget.Y = RotationY;
+            curveTarget.Z = RotationZ;
             curveTarget.GetRotation();
-            SpriteRenderer[] Temp = TempGame.transform.GetComponentsInChildren<SpriteRenderer>();
             // isShow marks this object as used, so the pool scan at the end of this method skips
             // it.
             curveTarget.isShow = true;//只让显示的赛道返回信息
             PositionX = 0;
             PositionY = 0;
             int index = 0;
-            int num = 0;
+            int pieceType = 0;
             if (!isMapOver)
             {
                 // The first pick after start comes from the band Curve0Num..Curve180Num-1, so the
@@ -273,7 +272,7 @@ namespace SlingDrift
                     // If TypeNum is empty here, the index lookup throws.
                     index = Random.Range(0, TypeNum.Count);
                 }
-                num = TypeNum[index];
+                pieceType = TypeNum[index];
             }
             else
             {
@@ -281,24 +280,22 @@ namespace SlingDrift
                 // On the closing step the choice is forced to Curve0Num-1, which falls in the
                 // straight band. TarckShowNum and the extended-straight counter are reset, so the
                 // two override checks below do not replace it.
-                num = Curve0Num - 1;
+                pieceType = Curve0Num - 1;
                 ArrayTarcklongNum = 0;
             }
             int Direction = Random.Range(0, 2);//产生左右偏移值
             // After one straight, another straight pick is replaced by the last value of the 90
             // band or the 180 band. This prevents two straights in a row.
-            if (TarckShowNum >= 1 && num < Curve0Num)//判断直线数不能超过2，不然就出现90.180，360
+            if (TarckShowNum >= 1 && pieceType < Curve0Num)//判断直线数不能超过2，不然就出现90.180，360
             {
-                int Temp90 = Curve90Num - 1;
-                int Temp180 = Curve180Num - 1;
-                int[] temps = { Temp90, Temp180 };
-                num = temps[Random.Range(0, 2)];
+                int[] temps = { Curve90Num - 1, Curve180Num - 1 };
+                pieceType = temps[Random.Range(0, temps.Length)];
             }
             // After a 180 or a 360 (both set isCurve180), a 360 pick is downgraded to the last
             // value of the 90 band.
-            if (isCurve180 && num >= Curve180Num)//180度弯之后不能是360度弯
+            if (isCurve180 && pieceType >= Curve180Num)//180度弯之后不能是360度弯
             {
-                num = Curve90Num - 1;
+                pieceType = Curve90Num - 1;
             }
             //生产赛道开始
             if (ArrayTarcklongNum == ArrayTarcklongNumMax)//判断是否该加载加长直道
@@ -318,7 +315,7 @@ namespace SlingDrift
                     TempTag = TempGame.tag;
                 }
             }
-            else if (num < Curve0Num)
+            else if (pieceType < Curve0Num)
             {
                 TarckShowNum++;
                 TempArrays = ArrayTarck;
@@ -333,7 +330,7 @@ namespace SlingDrift
                     TempTag = TempGame.tag;
                 }
             }
-            else if (num < Curve90Num)
+            else if (pieceType < Curve90Num)
             {
                 isCurve180 = false;
                 ArrayTarcklongNum++;
@@ -401,7 +398,7 @@ namespace SlingDrift
                     }
                 }
             }
-            else if (num < Curve180Num)
+            else if (pieceType < Curve180Num)
             {
                 isCurve180 = true;
                 ArrayTarcklongNum++;
@@ -517,7 +514,7 @@ namespace SlingDrift
                     }
                 }
             }
-            else if (num < Curve360Num)
+            else if (pieceType < Curve360Num)
             {
                 isCurve180 = true;
                 ArrayTarcklongNum++;
@@ -594,26 +591,24 @@ namespace SlingDrift
             {
                 TypeNum.RemoveAt(index);
             }
-            bool isZeroY = false;
-            bool isZeroX = false;
+            bool isFlippedX = false;
+            bool isFlippedY = false;
             // localEulerAngles lie in 0..360. An x or y rotation of 90 or more is treated as
             // flipped, which selects the mirrored offset tables.
             if (TempGame.transform.localEulerAngles.x >= 90)//X=90
             {
-                isZeroY = true;
+                isFlippedX = true;
             }
             if (TempGame.transform.localEulerAngles.y >= 90)//Y=90
             {
-                isZeroX = true;
+                isFlippedY = true;
             }
-            // The flags are passed in swapped order relative to GetInfoTempXY's parameter names,
-            // so that method's isZeroY receives the y-rotation test.
-            GetInfoTempXY(TargetType, TempGame.tag, isZeroX, isZeroY);//TempXy代表坐标位置
+            GetInfoTempXY(TargetType, TempGame.tag, isFlippedY, isFlippedX);//TempXy代表坐标位置
             // The offset comes from the tables for the current piece and the next piece. For
             // example, straight after straight facing "+Y" adds (0, 4.25), so a piece at y=20
             // places the next at y=24.25.
             InfoV2 = new Vector2(InfoV2.x + PositionX, InfoV2.y + PositionY);
-            InfoV3 = new Vector3(RoattionX, RoattionY, RoattionZ);
+            InfoV3 = new Vector3(RotationX, RotationY, RotationZ);
             // This takes the first pooled object not yet marked shown. If every one is shown,
             // TempGame stays the current piece and would be repositioned on the next call.
             foreach (GameObject item in TempArrays)//遍历池子查找未显示赛道
@@ -627,8 +622,7 @@ namespace SlingDrift
             tarckType = TargetType;
             TempGame.GetComponent<CurveTarget>().tarckType = TargetType;
             TempGame.GetComponent<CurveTarget>().name = TempGame.name;
-            CurveTarget curveTarget1 = TempGame.GetComponent<CurveTarget>();
-            curveTarget1.Jd = TempGame.transform.localEulerAngles.y.ToString();
+            TempGame.GetComponent<CurveTarget>().Jd = TempGame.transform.localEulerAngles.y.ToString();
             // The tag records the direction the next piece will face. The next call reads it to
             // choose the turn and offset table.
             TempGame.tag = TempTag;
@@ -636,7 +630,7 @@ namespace SlingDrift
         /// <summary>
         /// 判断TempXY
         /// </summary>
-        private void GetInfoTempXY(TarckType targetType, string Tag, bool isZeroY, bool isZeroX)
+        private void GetInfoTempXY(TarckType targetType, string Tag, bool isFlippedY, bool isFlippedX)
         {
             // The switch is on the field tarckType, which holds the previous step's type, together
             // with the current tag and the new target type. Combinations not listed leave the
@@ -652,25 +646,25 @@ namespace SlingDrift
                             case TarckType.TarckY:
                                 // Extended straights advance 23 units instead of the 4.25 a normal
                                 // straight uses.
-                                SetPositionRoattion(0, 23, 0, 0, 0);
+                                SetPositionRotation(0, 23, 0, 0, 0);
                                 break;
                             case TarckType.ArrayCurve90YLeft:
-                                SetPositionRoattion(0, 23, 0, 180, 0);
+                                SetPositionRotation(0, 23, 0, 180, 0);
                                 break;
                             case TarckType.ArrayCurve90YRight:
-                                SetPositionRoattion(0, 23, 0, 0, 0);
+                                SetPositionRotation(0, 23, 0, 0, 0);
                                 break;
                             case TarckType.ArrayCurve180YLeft:
-                                SetPositionRoattion(0, 23, 0, 180, 270);
+                                SetPositionRotation(0, 23, 0, 180, 270);
                                 break;
                             case TarckType.ArrayCurve180YRight:
-                                SetPositionRoattion(0, 23, 0, 0, 270);
+                                SetPositionRotation(0, 23, 0, 0, 270);
                                 break;
                             case TarckType.ArrayCurve360YLeft:
-                                SetPositionRoattion(0, 43, 180, 0, 180);
+                                SetPositionRotation(0, 43, 180, 0, 180);
                                 break;
                             case TarckType.ArrayCurve360YRight:
-                                SetPositionRoattion(0, 43, 180, 180, 180);
+                                SetPositionRotation(0, 43, 180, 180, 180);
                                 break;
                             default:
                                 break;
@@ -681,28 +675,28 @@ namespace SlingDrift
                         switch (targetType)
                         {
                             case TarckType.TarckY:
-                                SetPositionRoattion(0, -23, 0, 0, 0);
+                                SetPositionRotation(0, -23, 0, 0, 0);
                                 break;
                             case TarckType.TarckX:
-                                SetPositionRoattion(0, -23, 0, 0, 0);
+                                SetPositionRotation(0, -23, 0, 0, 0);
                                 break;
                             case TarckType.ArrayCurve90YLeft:
-                                SetPositionRoattion(0, -23, 180, 0, 0);
+                                SetPositionRotation(0, -23, 180, 0, 0);
                                 break;
                             case TarckType.ArrayCurve90YRight:
-                                SetPositionRoattion(0, -23, 180, 180, 0);
+                                SetPositionRotation(0, -23, 180, 180, 0);
                                 break;
                             case TarckType.ArrayCurve180YLeft:
-                                SetPositionRoattion(0, -23, 180, 0, 270);
+                                SetPositionRotation(0, -23, 180, 0, 270);
                                 break;
                             case TarckType.ArrayCurve180YRight:
-                                SetPositionRoattion(0, -23, 180, 180, 270);
+                                SetPositionRotation(0, -23, 180, 180, 270);
                                 break;
                             case TarckType.ArrayCurve360YLeft:
-                                SetPositionRoattion(0, -23, 0, 180, 180);
+                                SetPositionRotation(0, -23, 0, 180, 180);
                                 break;
                             case TarckType.ArrayCurve360YRight:
-                                SetPositionRoattion(0, -23, 0, 0, 180);
+                                SetPositionRotation(0, -23, 0, 0, 180);
                                 break;
                             default:
                                 break;
@@ -715,27 +709,27 @@ namespace SlingDrift
                         switch (targetType)
                         {
                             case TarckType.TarckX:
-                                SetPositionRoattion(23, 0, 0, 0, 90);
+                                SetPositionRotation(23, 0, 0, 0, 90);
                                 break;
                             case TarckType.ArrayCurve90XUP:
-                                SetPositionRoattion(23, 0, 0, 180, 90);
+                                SetPositionRotation(23, 0, 0, 180, 90);
                                 break;
                             case TarckType.ArrayCurve90XDown:
-                                SetPositionRoattion(23, 0, 180, 180, 90);
+                                SetPositionRotation(23, 0, 180, 180, 90);
                                 break;
                             case TarckType.ArrayCurve180YDown:
-                                SetPositionRoattion(23, 0, 0, 0, 180);
+                                SetPositionRotation(23, 0, 0, 0, 180);
                                 break;
                             case TarckType.ArrayCurve180YUP:
-                                SetPositionRoattion(23, 0, 180, 0, 180);
+                                SetPositionRotation(23, 0, 180, 0, 180);
                                 break;
                             case TarckType.ArrayCurve360YUP:
                                 // A 360 after an extended straight sits 43.22 units out rather
                                 // than 23, because it needs extra room.
-                                SetPositionRoattion(43.22f, 0, 0, 180, 90);
+                                SetPositionRotation(43.22f, 0, 0, 180, 90);
                                 break;
                             case TarckType.ArrayCurve360YDown:
-                                SetPositionRoattion(43.22f, 0, 180, 180, 90);
+                                SetPositionRotation(43.22f, 0, 180, 180, 90);
                                 break;
                             default:
                                 break;
@@ -746,25 +740,25 @@ namespace SlingDrift
                         switch (targetType)
                         {
                             case TarckType.TarckX:
-                                SetPositionRoattion(-23, 0, 0, 0, 90);
+                                SetPositionRotation(-23, 0, 0, 0, 90);
                                 break;
                             case TarckType.ArrayCurve90XUP:
-                                SetPositionRoattion(-23, 0, 0, 0, 90);
+                                SetPositionRotation(-23, 0, 0, 0, 90);
                                 break;
                             case TarckType.ArrayCurve90XDown:
-                                SetPositionRoattion(-23, 0, 180, 0, 90);
+                                SetPositionRotation(-23, 0, 180, 0, 90);
                                 break;
                             case TarckType.ArrayCurve180YDown:
-                                SetPositionRoattion(-23, 0, 0, 180, 180);
+                                SetPositionRotation(-23, 0, 0, 180, 180);
                                 break;
                             case TarckType.ArrayCurve180YUP:
-                                SetPositionRoattion(-23, 0, 180, 180, 180);
+                                SetPositionRotation(-23, 0, 180, 180, 180);
                                 break;
                             case TarckType.ArrayCurve360YUP:
-                                SetPositionRoattion(-43.22f, 0, 0, 0, 90);
+                                SetPositionRotation(-43.22f, 0, 0, 0, 90);
                                 break;
                             case TarckType.ArrayCurve360YDown:
-                                SetPositionRoattion(-43.22f, 0, 180, 0, 90);
+                                SetPositionRotation(-43.22f, 0, 180, 0, 90);
                                 break;
                             default:
                                 break;
@@ -777,25 +771,25 @@ namespace SlingDrift
                         switch (targetType)
                         {
                             case TarckType.TarckY:
-                                SetPositionRoattion(0, 4.25f, 0, 0, 0);
+                                SetPositionRotation(0, 4.25f, 0, 0, 0);
                                 break;
                             case TarckType.ArrayCurve90YLeft:
-                                SetPositionRoattion(0, 4.25f, 0, 180, 0);
+                                SetPositionRotation(0, 4.25f, 0, 180, 0);
                                 break;
                             case TarckType.ArrayCurve90YRight:
-                                SetPositionRoattion(0, 4.25f, 0, 0, 0);
+                                SetPositionRotation(0, 4.25f, 0, 0, 0);
                                 break;
                             case TarckType.ArrayCurve180YLeft:
-                                SetPositionRoattion(0, 4.25f, 0, 180, 270);
+                                SetPositionRotation(0, 4.25f, 0, 180, 270);
                                 break;
                             case TarckType.ArrayCurve180YRight:
-                                SetPositionRoattion(0, 4.25f, 0, 0, 270);
+                                SetPositionRotation(0, 4.25f, 0, 0, 270);
                                 break;
                             case TarckType.ArrayCurve360YLeft:
-                                SetPositionRoattion(0, 22.98f, 180, 0, 180);
+                                SetPositionRotation(0, 22.98f, 180, 0, 180);
                                 break;
                             case TarckType.ArrayCurve360YRight:
-                                SetPositionRoattion(0, 22.98f, 180, 180, 180);
+                                SetPositionRotation(0, 22.98f, 180, 180, 180);
                                 break;
                             default:
                                 break;
@@ -806,28 +800,28 @@ namespace SlingDrift
                         switch (targetType)
                         {
                             case TarckType.TarckY:
-                                SetPositionRoattion(0, -4.25f, 0, 0, 0);
+                                SetPositionRotation(0, -4.25f, 0, 0, 0);
                                 break;
                             case TarckType.TarckX:
-                                SetPositionRoattion(0, -4.25f, 0, 0, 0);
+                                SetPositionRotation(0, -4.25f, 0, 0, 0);
                                 break;
                             case TarckType.ArrayCurve90YLeft:
-                                SetPositionRoattion(0, -4.25f, 180, 0, 0);
+                                SetPositionRotation(0, -4.25f, 180, 0, 0);
                                 break;
                             case TarckType.ArrayCurve90YRight:
-                                SetPositionRoattion(0, -4.25f, 180, 180, 0);
+                                SetPositionRotation(0, -4.25f, 180, 180, 0);
                                 break;
                             case TarckType.ArrayCurve180YLeft:
-                                SetPositionRoattion(0, -4.25f, 180, 0, 270);
+                                SetPositionRotation(0, -4.25f, 180, 0, 270);
                                 break;
                             case TarckType.ArrayCurve180YRight:
-                                SetPositionRoattion(0, -4.25f, 180, 180, 270);
+                                SetPositionRotation(0, -4.25f, 180, 180, 270);
                                 break;
                             case TarckType.ArrayCurve360YLeft:
-                                SetPositionRoattion(0, -22.98f, 0, 180, 180);
+                                SetPositionRotation(0, -22.98f, 0, 180, 180);
                                 break;
                             case TarckType.ArrayCurve360YRight:
-                                SetPositionRoattion(0, -22.98f, 0, 0, 180);
+                                SetPositionRotation(0, -22.98f, 0, 0, 180);
                                 break;
                             default:
                                 break;
@@ -840,25 +834,25 @@ namespace SlingDrift
                         switch (targetType)
                         {
                             case TarckType.TarckX:
-                                SetPositionRoattion(4.25f, 0, 0, 0, 90);
+                                SetPositionRotation(4.25f, 0, 0, 0, 90);
                                 break;
                             case TarckType.ArrayCurve90XUP:
-                                SetPositionRoattion(4.25f, 0, 0, 180, 90);
+                                SetPositionRotation(4.25f, 0, 0, 180, 90);
                                 break;
                             case TarckType.ArrayCurve90XDown:
-                                SetPositionRoattion(4.25f, 0, 180, 180, 90);
+                                SetPositionRotation(4.25f, 0, 180, 180, 90);
                                 break;
                             case TarckType.ArrayCurve180YDown:
-                                SetPositionRoattion(4.25f, 0, 0, 0, 180);
+                                SetPositionRotation(4.25f, 0, 0, 0, 180);
                                 break;
                             case TarckType.ArrayCurve180YUP:
-                                SetPositionRoattion(4.25f, 0, 180, 0, 180);
+                                SetPositionRotation(4.25f, 0, 180, 0, 180);
                                 break;
                             case TarckType.ArrayCurve360YUP:
-                                SetPositionRoattion(22.98f, 0, 0, 180, 90);
+                                SetPositionRotation(22.98f, 0, 0, 180, 90);
                                 break;
                             case TarckType.ArrayCurve360YDown:
-                                SetPositionRoattion(22.98f, 0, 180, 180, 90);
+                                SetPositionRotation(22.98f, 0, 180, 180, 90);
                                 break;
                             default:
                                 break;
@@ -869,25 +863,25 @@ namespace SlingDrift
                         switch (targetType)
                         {
                             case TarckType.TarckX:
-                                SetPositionRoattion(-4.25f, 0, 0, 0, 90);
+                                SetPositionRotation(-4.25f, 0, 0, 0, 90);
                                 break;
                             case TarckType.ArrayCurve90XUP:
-                                SetPositionRoattion(-4.25f, 0, 0, 0, 90);
+                                SetPositionRotation(-4.25f, 0, 0, 0, 90);
                                 break;
                             case TarckType.ArrayCurve90XDown:
-                                SetPositionRoattion(-4.25f, 0, 180, 0, 90);
+                                SetPositionRotation(-4.25f, 0, 180, 0, 90);
                                 break;
                             case TarckType.ArrayCurve180YDown:
-                                SetPositionRoattion(-4.25f, 0, 0, 180, 180);
+                                SetPositionRotation(-4.25f, 0, 0, 180, 180);
                                 break;
                             case TarckType.ArrayCurve180YUP:
-                                SetPositionRoattion(-4.25f, 0, 180, 180, 180);
+                                SetPositionRotation(-4.25f, 0, 180, 180, 180);
                                 break;
                             case TarckType.ArrayCurve360YUP:
-                                SetPositionRoattion(-22.98f, 0, 0, 0, 90);
+                                SetPositionRotation(-22.98f, 0, 0, 0, 90);
                                 break;
                             case TarckType.ArrayCurve360YDown:
-                                SetPositionRoattion(-22.98f, 0, 180, 0, 90);
+                                SetPositionRotation(-22.98f, 0, 180, 0, 90);
                                 break;
                             default:
                                 break;
@@ -903,28 +897,28 @@ namespace SlingDrift
                                 // The values after a 90-degree turn are the turn's end point, here
                                 // 10.9 along the new axis and 6.64 sideways, with the sign
                                 // following turn side and tag.
-                                SetPositionRoattion(10.9f, -6.64f, 0, 0, 90);
+                                SetPositionRotation(10.9f, -6.64f, 0, 0, 90);
                                 break;
                             case TarckType.ArrayCurve90XUP:
-                                SetPositionRoattion(10.9f, -6.64f, 180, 0, 270);
+                                SetPositionRotation(10.9f, -6.64f, 180, 0, 270);
                                 break;
                             case TarckType.ArrayCurve90XDown:
-                                SetPositionRoattion(10.9f, -6.64f, 0, 0, 270);
+                                SetPositionRotation(10.9f, -6.64f, 0, 0, 270);
                                 break;
                             case TarckType.ArrayCurve180YDown:
-                                SetPositionRoattion(10.9f, -6.64f, 180, 180, 0);
+                                SetPositionRotation(10.9f, -6.64f, 180, 180, 0);
                                 break;
                             case TarckType.ArrayCurve180YUP:
-                                SetPositionRoattion(10.9f, -6.64f, 0, 180, 0);
+                                SetPositionRotation(10.9f, -6.64f, 0, 180, 0);
                                 break;
                             case TarckType.ArrayCurve360YUP:
-                                SetPositionRoattion(29.60f, -6.65f, 0, 180, 90);
+                                SetPositionRotation(29.60f, -6.65f, 0, 180, 90);
                                 break;
                             case TarckType.ArrayCurve360YDown:
-                                SetPositionRoattion(29.60f, -6.65f, 180, 180, 90);
+                                SetPositionRotation(29.60f, -6.65f, 180, 180, 90);
                                 break;
                             case TarckType.ArrayTarcklongX:
-                                SetPositionRoattion(28.91f, -6.64f, 0, 0, 90);
+                                SetPositionRotation(28.91f, -6.64f, 0, 0, 90);
                                 break;
                             default:
                                 break;
@@ -935,28 +929,28 @@ namespace SlingDrift
                         switch (targetType)
                         {
                             case TarckType.TarckX:
-                                SetPositionRoattion(-10.9f, 6.64f, 0, 0, 90);
+                                SetPositionRotation(-10.9f, 6.64f, 0, 0, 90);
                                 break;
                             case TarckType.ArrayCurve90XUP:
-                                SetPositionRoattion(-10.9f, 6.64f, 0, 0, 90);
+                                SetPositionRotation(-10.9f, 6.64f, 0, 0, 90);
                                 break;
                             case TarckType.ArrayCurve90XDown:
-                                SetPositionRoattion(-10.9f, 6.64f, 180, 0, 90);
+                                SetPositionRotation(-10.9f, 6.64f, 180, 0, 90);
                                 break;
                             case TarckType.ArrayCurve180YDown:
-                                SetPositionRoattion(-10.9f, 6.64f, 180, 0, 0);
+                                SetPositionRotation(-10.9f, 6.64f, 180, 0, 0);
                                 break;
                             case TarckType.ArrayCurve180YUP:
-                                SetPositionRoattion(-10.9f, 6.64f, 0, 0, 0);
+                                SetPositionRotation(-10.9f, 6.64f, 0, 0, 0);
                                 break;
                             case TarckType.ArrayCurve360YUP:
-                                SetPositionRoattion(-29.60f, 6.65f, 0, 0, 90);
+                                SetPositionRotation(-29.60f, 6.65f, 0, 0, 90);
                                 break;
                             case TarckType.ArrayCurve360YDown:
-                                SetPositionRoattion(-29.60f, 6.65f, 180, 0, 90);
+                                SetPositionRotation(-29.60f, 6.65f, 180, 0, 90);
                                 break;
                             case TarckType.ArrayTarcklongX:
-                                SetPositionRoattion(-28.91f, 6.64f, 0, 0, 90);
+                                SetPositionRotation(-28.91f, 6.64f, 0, 0, 90);
                                 break;
                             default:
                                 break;
@@ -969,28 +963,28 @@ namespace SlingDrift
                         switch (targetType)
                         {
                             case TarckType.TarckX:
-                                SetPositionRoattion(10.9f, 6.64f, 0, 0, 90);
+                                SetPositionRotation(10.9f, 6.64f, 0, 0, 90);
                                 break;
                             case TarckType.ArrayCurve90XUP:
-                                SetPositionRoattion(10.9f, 6.64f, 180, 0, 270);
+                                SetPositionRotation(10.9f, 6.64f, 180, 0, 270);
                                 break;
                             case TarckType.ArrayCurve90XDown:
-                                SetPositionRoattion(10.9f, 6.64f, 0, 0, 270);
+                                SetPositionRotation(10.9f, 6.64f, 0, 0, 270);
                                 break;
                             case TarckType.ArrayCurve180YDown:
-                                SetPositionRoattion(10.9f, 6.64f, 180, 180, 0);
+                                SetPositionRotation(10.9f, 6.64f, 180, 180, 0);
                                 break;
                             case TarckType.ArrayCurve180YUP:
-                                SetPositionRoattion(10.9f, 6.64f, 0, 180, 0);
+                                SetPositionRotation(10.9f, 6.64f, 0, 180, 0);
                                 break;
                             case TarckType.ArrayCurve360YUP:
-                                SetPositionRoattion(29.60f, 6.65f, 0, 180, 90);
+                                SetPositionRotation(29.60f, 6.65f, 0, 180, 90);
                                 break;
                             case TarckType.ArrayCurve360YDown:
-                                SetPositionRoattion(29.60f, 6.65f, 180, 180, 90);
+                                SetPositionRotation(29.60f, 6.65f, 180, 180, 90);
                                 break;
                             case TarckType.ArrayTarcklongX:
-                                SetPositionRoattion(28.91f, 6.64f, 0, 0, 90);
+                                SetPositionRotation(28.91f, 6.64f, 0, 0, 90);
                                 break;
                             default:
                                 break;
@@ -1001,28 +995,28 @@ namespace SlingDrift
                         switch (targetType)
                         {
                             case TarckType.TarckX:
-                                SetPositionRoattion(-10.9f, -6.64f, 0, 0, 90);
+                                SetPositionRotation(-10.9f, -6.64f, 0, 0, 90);
                                 break;
                             case TarckType.ArrayCurve90XUP:
-                                SetPositionRoattion(-10.9f, -6.64f, 0, 0, 90);
+                                SetPositionRotation(-10.9f, -6.64f, 0, 0, 90);
                                 break;
                             case TarckType.ArrayCurve90XDown:
-                                SetPositionRoattion(-10.9f, -6.64f, 180, 0, 90);
+                                SetPositionRotation(-10.9f, -6.64f, 180, 0, 90);
                                 break;
                             case TarckType.ArrayCurve180YDown:
-                                SetPositionRoattion(-10.9f, -6.64f, 180, 0, 0);
+                                SetPositionRotation(-10.9f, -6.64f, 180, 0, 0);
                                 break;
                             case TarckType.ArrayCurve180YUP:
-                                SetPositionRoattion(-10.9f, -6.64f, 0, 0, 0);
+                                SetPositionRotation(-10.9f, -6.64f, 0, 0, 0);
                                 break;
                             case TarckType.ArrayCurve360YUP:
-                                SetPositionRoattion(-29.60f, -6.65f, 0, 0, 90);
+                                SetPositionRotation(-29.60f, -6.65f, 0, 0, 90);
                                 break;
                             case TarckType.ArrayCurve360YDown:
-                                SetPositionRoattion(-29.60f, -6.65f, 180, 0, 90);
+                                SetPositionRotation(-29.60f, -6.65f, 180, 0, 90);
                                 break;
                             case TarckType.ArrayTarcklongX:
-                                SetPositionRoattion(-28.91f, -6.64f, 0, 0, 90);
+                                SetPositionRotation(-28.91f, -6.64f, 0, 0, 90);
                                 break;
                             default:
                                 break;
@@ -1030,70 +1024,70 @@ namespace SlingDrift
                     }
                     break;
                 case TarckType.ArrayCurve90XUP:
-                    if (!isZeroY)
+                    if (!isFlippedY)
                     {
                         if (Tag == "+Y")
                         {
                             switch (targetType)
                             {
                                 case TarckType.TarckY:
-                                    SetPositionRoattion(-6.64f, 10.9f, 0, 0, 0);
+                                    SetPositionRotation(-6.64f, 10.9f, 0, 0, 0);
                                     break;
                                 case TarckType.ArrayCurve90YLeft:
-                                    SetPositionRoattion(-6.64f, 10.9f, 0, 180, 0);
+                                    SetPositionRotation(-6.64f, 10.9f, 0, 180, 0);
                                     break;
                                 case TarckType.ArrayCurve90YRight:
-                                    SetPositionRoattion(-6.64f, 10.9f, 0, 0, 0);
+                                    SetPositionRotation(-6.64f, 10.9f, 0, 0, 0);
                                     break;
                                 case TarckType.ArrayCurve180YLeft:
-                                    SetPositionRoattion(-6.64f, 10.9f, 0, 180, 270);
+                                    SetPositionRotation(-6.64f, 10.9f, 0, 180, 270);
                                     break;
                                 case TarckType.ArrayCurve180YRight:
-                                    SetPositionRoattion(-6.64f, 10.9f, 0, 0, 270);
+                                    SetPositionRotation(-6.64f, 10.9f, 0, 0, 270);
                                     break;
                                 case TarckType.ArrayCurve360YLeft:
-                                    SetPositionRoattion(-6.65f, 29.6f, 0, 180, 0);
+                                    SetPositionRotation(-6.65f, 29.6f, 0, 180, 0);
                                     break;
                                 case TarckType.ArrayCurve360YRight:
-                                    SetPositionRoattion(-6.65f, 29.6f, 0, 0, 0);
+                                    SetPositionRotation(-6.65f, 29.6f, 0, 0, 0);
                                     break;
                                 case TarckType.ArrayTarcklongY:
-                                    SetPositionRoattion(-6.64f, 28.91f, 0, 0, 0);
+                                    SetPositionRotation(-6.64f, 28.91f, 0, 0, 0);
                                     break;
                                 default:
                                     break;
                             }
                         }
                     }
-                    else if (isZeroY)
+                    else if (isFlippedY)
                     {
                         if (Tag == "+Y")
                         {
                             switch (targetType)
                             {
                                 case TarckType.TarckY:
-                                    SetPositionRoattion(6.64f, 10.9f, 0, 0, 0);
+                                    SetPositionRotation(6.64f, 10.9f, 0, 0, 0);
                                     break;
                                 case TarckType.ArrayCurve90YLeft:
-                                    SetPositionRoattion(6.64f, 10.9f, 0, 180, 0);
+                                    SetPositionRotation(6.64f, 10.9f, 0, 180, 0);
                                     break;
                                 case TarckType.ArrayCurve90YRight:
-                                    SetPositionRoattion(6.64f, 10.9f, 0, 0, 0);
+                                    SetPositionRotation(6.64f, 10.9f, 0, 0, 0);
                                     break;
                                 case TarckType.ArrayCurve180YLeft:
-                                    SetPositionRoattion(6.64f, 10.9f, 0, 180, 270);
+                                    SetPositionRotation(6.64f, 10.9f, 0, 180, 270);
                                     break;
                                 case TarckType.ArrayCurve180YRight:
-                                    SetPositionRoattion(6.64f, 10.9f, 0, 0, 270);
+                                    SetPositionRotation(6.64f, 10.9f, 0, 0, 270);
                                     break;
                                 case TarckType.ArrayCurve360YLeft:
-                                    SetPositionRoattion(6.65f, 29.6f, 0, 180, 0);
+                                    SetPositionRotation(6.65f, 29.6f, 0, 180, 0);
                                     break;
                                 case TarckType.ArrayCurve360YRight:
-                                    SetPositionRoattion(6.65f, 29.6f, 0, 0, 0);
+                                    SetPositionRotation(6.65f, 29.6f, 0, 0, 0);
                                     break;
                                 case TarckType.ArrayTarcklongY:
-                                    SetPositionRoattion(6.64f, 28.91f, 0, 0, 0);
+                                    SetPositionRotation(6.64f, 28.91f, 0, 0, 0);
                                     break;
                                 default:
                                     break;
@@ -1102,70 +1096,70 @@ namespace SlingDrift
                     }
                     break;
                 case TarckType.ArrayCurve90XDown:
-                    if (isZeroY)
+                    if (isFlippedY)
                     {
                         if (Tag == "-Y")
                         {
                             switch (targetType)
                             {
                                 case TarckType.TarckY:
-                                    SetPositionRoattion(-6.64f, -10.9f, 0, 0, 0);
+                                    SetPositionRotation(-6.64f, -10.9f, 0, 0, 0);
                                     break;
                                 case TarckType.ArrayCurve90YLeft:
-                                    SetPositionRoattion(-6.64f, -10.9f, 0, 180, 180);
+                                    SetPositionRotation(-6.64f, -10.9f, 0, 180, 180);
                                     break;
                                 case TarckType.ArrayCurve90YRight:
-                                    SetPositionRoattion(-6.64f, -10.9f, 0, 0, 180);
+                                    SetPositionRotation(-6.64f, -10.9f, 0, 0, 180);
                                     break;
                                 case TarckType.ArrayCurve180YLeft:
-                                    SetPositionRoattion(-6.64f, -10.9f, 180, 0, 270);
+                                    SetPositionRotation(-6.64f, -10.9f, 180, 0, 270);
                                     break;
                                 case TarckType.ArrayCurve180YRight:
-                                    SetPositionRoattion(-6.64f, -10.9f, 180, 180, 270);
+                                    SetPositionRotation(-6.64f, -10.9f, 180, 180, 270);
                                     break;
                                 case TarckType.ArrayCurve360YLeft:
-                                    SetPositionRoattion(-6.65f, -29.6f, 0, -180, -180);
+                                    SetPositionRotation(-6.65f, -29.6f, 0, -180, -180);
                                     break;
                                 case TarckType.ArrayCurve360YRight:
-                                    SetPositionRoattion(-6.65f, -29.6f, 0, 0, -180);
+                                    SetPositionRotation(-6.65f, -29.6f, 0, 0, -180);
                                     break;
                                 case TarckType.ArrayTarcklongY:
-                                    SetPositionRoattion(-6.64f, -28.91f, 0, 0, 0);
+                                    SetPositionRotation(-6.64f, -28.91f, 0, 0, 0);
                                     break;
                                 default:
                                     break;
                             }
                         }
                     }
-                    else if (!isZeroY)
+                    else if (!isFlippedY)
                     {
                         if (Tag == "-Y")
                         {
                             switch (targetType)
                             {
                                 case TarckType.TarckY:
-                                    SetPositionRoattion(6.64f, -10.9f, 0, 0, 0);
+                                    SetPositionRotation(6.64f, -10.9f, 0, 0, 0);
                                     break;
                                 case TarckType.ArrayCurve90YLeft:
-                                    SetPositionRoattion(6.64f, -10.9f, 0, 180, 180);
+                                    SetPositionRotation(6.64f, -10.9f, 0, 180, 180);
                                     break;
                                 case TarckType.ArrayCurve90YRight:
-                                    SetPositionRoattion(6.64f, -10.9f, 0, 0, 180);
+                                    SetPositionRotation(6.64f, -10.9f, 0, 0, 180);
                                     break;
                                 case TarckType.ArrayCurve180YLeft:
-                                    SetPositionRoattion(6.64f, -10.9f, 180, 0, 270);
+                                    SetPositionRotation(6.64f, -10.9f, 180, 0, 270);
                                     break;
                                 case TarckType.ArrayCurve180YRight:
-                                    SetPositionRoattion(6.64f, -10.9f, 180, 180, 270);
+                                    SetPositionRotation(6.64f, -10.9f, 180, 180, 270);
                                     break;
                                 case TarckType.ArrayCurve360YLeft:
-                                    SetPositionRoattion(6.65f, -29.6f, -180, 0, 0);
+                                    SetPositionRotation(6.65f, -29.6f, -180, 0, 0);
                                     break;
                                 case TarckType.ArrayCurve360YRight:
-                                    SetPositionRoattion(6.65f, -29.6f, -180, 180, 0);
+                                    SetPositionRotation(6.65f, -29.6f, -180, 180, 0);
                                     break;
                                 case TarckType.ArrayTarcklongY:
-                                    SetPositionRoattion(6.64f, -28.91f, 0, 0, 0);
+                                    SetPositionRotation(6.64f, -28.91f, 0, 0, 0);
                                     break;
                                 default:
                                     break;
@@ -1181,28 +1175,28 @@ namespace SlingDrift
                             case TarckType.TarckX:
                                 // The values after a 180 are its exit, 4.25 forward and 9.1
                                 // sideways.
-                                SetPositionRoattion(4.25f, 9.1f, 0, 0, 90);
+                                SetPositionRotation(4.25f, 9.1f, 0, 0, 90);
                                 break;
                             case TarckType.ArrayCurve90XUP:
-                                SetPositionRoattion(4.25f, 9.1f, 0, 180, 90);
+                                SetPositionRotation(4.25f, 9.1f, 0, 180, 90);
                                 break;
                             case TarckType.ArrayCurve90XDown:
-                                SetPositionRoattion(4.25f, 9.1f, 180, 180, 90);
+                                SetPositionRotation(4.25f, 9.1f, 180, 180, 90);
                                 break;
                             case TarckType.ArrayCurve180YDown:
-                                SetPositionRoattion(4.25f, 9.1f, 180, 180, 0);
+                                SetPositionRotation(4.25f, 9.1f, 180, 180, 0);
                                 break;
                             case TarckType.ArrayCurve180YUP:
-                                SetPositionRoattion(4.25f, 9.1f, 0, 180, 0);
+                                SetPositionRotation(4.25f, 9.1f, 0, 180, 0);
                                 break;
                             case TarckType.ArrayCurve360YUP:
-                                SetPositionRoattion(22.97f, 9.1f, 180, 0, 270);
+                                SetPositionRotation(22.97f, 9.1f, 180, 0, 270);
                                 break;
                             case TarckType.ArrayCurve360YDown:
-                                SetPositionRoattion(22.97f, 9.1f, 0, 0, 270);
+                                SetPositionRotation(22.97f, 9.1f, 0, 0, 270);
                                 break;
                             case TarckType.ArrayTarcklongX:
-                                SetPositionRoattion(23.36f, 9.1f, 0, 0, 90);
+                                SetPositionRotation(23.36f, 9.1f, 0, 0, 90);
                                 break;
                             default:
                                 break;
@@ -1213,28 +1207,28 @@ namespace SlingDrift
                         switch (targetType)
                         {
                             case TarckType.TarckX:
-                                SetPositionRoattion(-4.25f, 9.1f, 0, 0, 90);
+                                SetPositionRotation(-4.25f, 9.1f, 0, 0, 90);
                                 break;
                             case TarckType.ArrayCurve90XUP:
-                                SetPositionRoattion(-4.25f, 9.1f, 0, 0, 90);
+                                SetPositionRotation(-4.25f, 9.1f, 0, 0, 90);
                                 break;
                             case TarckType.ArrayCurve90XDown:
-                                SetPositionRoattion(-4.25f, 9.1f, 180, 0, 90);
+                                SetPositionRotation(-4.25f, 9.1f, 180, 0, 90);
                                 break;
                             case TarckType.ArrayCurve180YDown:
-                                SetPositionRoattion(-4.25f, 9.1f, 180, 0, 0);
+                                SetPositionRotation(-4.25f, 9.1f, 180, 0, 0);
                                 break;
                             case TarckType.ArrayCurve180YUP:
-                                SetPositionRoattion(-4.25f, 9.1f, 0, 0, 0);
+                                SetPositionRotation(-4.25f, 9.1f, 0, 0, 0);
                                 break;
                             case TarckType.ArrayCurve360YUP:
-                                SetPositionRoattion(-22.97f, 9.1f, 180, 180, 270);
+                                SetPositionRotation(-22.97f, 9.1f, 180, 180, 270);
                                 break;
                             case TarckType.ArrayCurve360YDown:
-                                SetPositionRoattion(-22.97f, 9.1f, 0, 180, 270);
+                                SetPositionRotation(-22.97f, 9.1f, 0, 180, 270);
                                 break;
                             case TarckType.ArrayTarcklongX:
-                                SetPositionRoattion(-23.36f, 9.1f, 0, 0, 90);
+                                SetPositionRotation(-23.36f, 9.1f, 0, 0, 90);
                                 break;
                             default:
                                 break;
@@ -1247,28 +1241,28 @@ namespace SlingDrift
                         switch (targetType)
                         {
                             case TarckType.TarckX:
-                                SetPositionRoattion(-4.25f, -9.1f, 0, 0, 90);
+                                SetPositionRotation(-4.25f, -9.1f, 0, 0, 90);
                                 break;
                             case TarckType.ArrayCurve90XUP:
-                                SetPositionRoattion(-4.25f, -9.1f, 0, 0, 90);
+                                SetPositionRotation(-4.25f, -9.1f, 0, 0, 90);
                                 break;
                             case TarckType.ArrayCurve90XDown:
-                                SetPositionRoattion(-4.25f, -9.1f, 180, 0, 90);
+                                SetPositionRotation(-4.25f, -9.1f, 180, 0, 90);
                                 break;
                             case TarckType.ArrayCurve180YDown:
-                                SetPositionRoattion(4.25f, -9.1f, 180, 0, 0);
+                                SetPositionRotation(4.25f, -9.1f, 180, 0, 0);
                                 break;
                             case TarckType.ArrayCurve180YUP:
-                                SetPositionRoattion(-4.25f, -9.1f, 0, 0, 0);
+                                SetPositionRotation(-4.25f, -9.1f, 0, 0, 0);
                                 break;
                             case TarckType.ArrayCurve360YUP:
-                                SetPositionRoattion(-22.97f, -9.1f, 180, 180, 270);
+                                SetPositionRotation(-22.97f, -9.1f, 180, 180, 270);
                                 break;
                             case TarckType.ArrayCurve360YDown:
-                                SetPositionRoattion(-22.97f, -9.1f, 0, 180, 270);
+                                SetPositionRotation(-22.97f, -9.1f, 0, 180, 270);
                                 break;
                             case TarckType.ArrayTarcklongX:
-                                SetPositionRoattion(-23.36f, -9.1f, 0, 0, 90);
+                                SetPositionRotation(-23.36f, -9.1f, 0, 0, 90);
                                 break;
                             default:
                                 break;
@@ -1279,28 +1273,28 @@ namespace SlingDrift
                         switch (targetType)
                         {
                             case TarckType.TarckX:
-                                SetPositionRoattion(4.25f, -9.1f, 0, 0, 90);
+                                SetPositionRotation(4.25f, -9.1f, 0, 0, 90);
                                 break;
                             case TarckType.ArrayCurve90XUP:
-                                SetPositionRoattion(4.25f, -9.1f, 0, 180, 90);
+                                SetPositionRotation(4.25f, -9.1f, 0, 180, 90);
                                 break;
                             case TarckType.ArrayCurve90XDown:
-                                SetPositionRoattion(4.25f, -9.1f, 180, 180, 90);
+                                SetPositionRotation(4.25f, -9.1f, 180, 180, 90);
                                 break;
                             case TarckType.ArrayCurve180YDown:
-                                SetPositionRoattion(4.25f, -9.1f, 180, 180, 0);
+                                SetPositionRotation(4.25f, -9.1f, 180, 180, 0);
                                 break;
                             case TarckType.ArrayCurve180YUP:
-                                SetPositionRoattion(4.25f, -9.1f, 0, 180, 0);
+                                SetPositionRotation(4.25f, -9.1f, 0, 180, 0);
                                 break;
                             case TarckType.ArrayCurve360YUP:
-                                SetPositionRoattion(22.97f, -9.1f, 180, 0, 270);
+                                SetPositionRotation(22.97f, -9.1f, 180, 0, 270);
                                 break;
                             case TarckType.ArrayCurve360YDown:
-                                SetPositionRoattion(22.97f, -9.1f, 0, 0, 270);
+                                SetPositionRotation(22.97f, -9.1f, 0, 0, 270);
                                 break;
                             case TarckType.ArrayTarcklongX:
-                                SetPositionRoattion(23.36f, -9.1f, 0, 0, 90);
+                                SetPositionRotation(23.36f, -9.1f, 0, 0, 90);
                                 break;
                             default:
                                 break;
@@ -1313,28 +1307,28 @@ namespace SlingDrift
                         switch (targetType)
                         {
                             case TarckType.TarckY:
-                                SetPositionRoattion(-9.1f, -4.25f, 0, 0, 0);
+                                SetPositionRotation(-9.1f, -4.25f, 0, 0, 0);
                                 break;
                             case TarckType.ArrayCurve90YLeft:
-                                SetPositionRoattion(-9.1f, -4.25f, 0, 180, 180);
+                                SetPositionRotation(-9.1f, -4.25f, 0, 180, 180);
                                 break;
                             case TarckType.ArrayCurve90YRight:
-                                SetPositionRoattion(-9.1f, -4.25f, 0, 0, 180);
+                                SetPositionRotation(-9.1f, -4.25f, 0, 0, 180);
                                 break;
                             case TarckType.ArrayCurve180YLeft:
-                                SetPositionRoattion(-9.1f, -4.25f, 0, 180, 90);
+                                SetPositionRotation(-9.1f, -4.25f, 0, 180, 90);
                                 break;
                             case TarckType.ArrayCurve180YRight:
-                                SetPositionRoattion(-9.1f, -4.25f, 0, 0, 90);
+                                SetPositionRotation(-9.1f, -4.25f, 0, 0, 90);
                                 break;
                             case TarckType.ArrayCurve360YLeft:
-                                SetPositionRoattion(-9.1f, -22.97f, 0, 180, 180);
+                                SetPositionRotation(-9.1f, -22.97f, 0, 180, 180);
                                 break;
                             case TarckType.ArrayCurve360YRight:
-                                SetPositionRoattion(-9.1f, -22.97f, 0, 0, 180);
+                                SetPositionRotation(-9.1f, -22.97f, 0, 0, 180);
                                 break;
                             case TarckType.ArrayTarcklongY:
-                                SetPositionRoattion(-9.1f, -23.36f, 0, 0, 0);
+                                SetPositionRotation(-9.1f, -23.36f, 0, 0, 0);
                                 break;
                             default:
                                 break;
@@ -1345,28 +1339,28 @@ namespace SlingDrift
                         switch (targetType)
                         {
                             case TarckType.TarckY:
-                                SetPositionRoattion(9.1f, 4.25f, 0, 0, 0);
+                                SetPositionRotation(9.1f, 4.25f, 0, 0, 0);
                                 break;
                             case TarckType.ArrayCurve90YLeft:
-                                SetPositionRoattion(9.1f, 4.25f, 0, 180, 0);
+                                SetPositionRotation(9.1f, 4.25f, 0, 180, 0);
                                 break;
                             case TarckType.ArrayCurve90YRight:
-                                SetPositionRoattion(9.1f, 4.25f, 0, 0, 0);
+                                SetPositionRotation(9.1f, 4.25f, 0, 0, 0);
                                 break;
                             case TarckType.ArrayCurve180YLeft:
-                                SetPositionRoattion(9.1f, 4.25f, 0, 180, 270);
+                                SetPositionRotation(9.1f, 4.25f, 0, 180, 270);
                                 break;
                             case TarckType.ArrayCurve180YRight:
-                                SetPositionRoattion(9.1f, 4.25f, 0, 0, 270);
+                                SetPositionRotation(9.1f, 4.25f, 0, 0, 270);
                                 break;
                             case TarckType.ArrayCurve360YLeft:
-                                SetPositionRoattion(9.1f, 22.97f, 0, 180, 0);
+                                SetPositionRotation(9.1f, 22.97f, 0, 180, 0);
                                 break;
                             case TarckType.ArrayCurve360YRight:
-                                SetPositionRoattion(9.1f, 22.97f, 0, 0, 0);
+                                SetPositionRotation(9.1f, 22.97f, 0, 0, 0);
                                 break;
                             case TarckType.ArrayTarcklongY:
-                                SetPositionRoattion(9.1f, 23.36f, 0, 0, 0);
+                                SetPositionRotation(9.1f, 23.36f, 0, 0, 0);
                                 break;
                             default:
                                 break;
@@ -1379,28 +1373,28 @@ namespace SlingDrift
                         switch (targetType)
                         {
                             case TarckType.TarckY:
-                                SetPositionRoattion(9.1f, -4.25f, 0, 0, 0);
+                                SetPositionRotation(9.1f, -4.25f, 0, 0, 0);
                                 break;
                             case TarckType.ArrayCurve90YLeft:
-                                SetPositionRoattion(9.1f, -4.25f, 0, 180, 180);
+                                SetPositionRotation(9.1f, -4.25f, 0, 180, 180);
                                 break;
                             case TarckType.ArrayCurve90YRight:
-                                SetPositionRoattion(9.1f, -4.25f, 0, 0, 180);
+                                SetPositionRotation(9.1f, -4.25f, 0, 0, 180);
                                 break;
                             case TarckType.ArrayCurve180YLeft:
-                                SetPositionRoattion(9.1f, -4.25f, 0, 180, 90);
+                                SetPositionRotation(9.1f, -4.25f, 0, 180, 90);
                                 break;
                             case TarckType.ArrayCurve180YRight:
-                                SetPositionRoattion(9.1f, -4.25f, 0, 0, 90);
+                                SetPositionRotation(9.1f, -4.25f, 0, 0, 90);
                                 break;
                             case TarckType.ArrayCurve360YLeft:
-                                SetPositionRoattion(9.1f, -22.97f, 180, 0, 0);
+                                SetPositionRotation(9.1f, -22.97f, 180, 0, 0);
                                 break;
                             case TarckType.ArrayCurve360YRight:
-                                SetPositionRoattion(9.1f, -22.97f, 180, 180, 0);
+                                SetPositionRotation(9.1f, -22.97f, 180, 180, 0);
                                 break;
                             case TarckType.ArrayTarcklongY:
-                                SetPositionRoattion(9.1f, -23.36f, 0, 0, 0);
+                                SetPositionRotation(9.1f, -23.36f, 0, 0, 0);
                                 break;
                             default:
                                 break;
@@ -1411,28 +1405,28 @@ namespace SlingDrift
                         switch (targetType)
                         {
                             case TarckType.TarckY:
-                                SetPositionRoattion(-9.1f, 4.25f, 0, 0, 0);
+                                SetPositionRotation(-9.1f, 4.25f, 0, 0, 0);
                                 break;
                             case TarckType.ArrayCurve90YLeft:
-                                SetPositionRoattion(-9.1f, 4.25f, 0, 180, 0);
+                                SetPositionRotation(-9.1f, 4.25f, 0, 180, 0);
                                 break;
                             case TarckType.ArrayCurve90YRight:
-                                SetPositionRoattion(-9.1f, 4.25f, 0, 0, 0);
+                                SetPositionRotation(-9.1f, 4.25f, 0, 0, 0);
                                 break;
                             case TarckType.ArrayCurve180YLeft:
-                                SetPositionRoattion(-9.1f, 4.25f, 0, 180, 270);
+                                SetPositionRotation(-9.1f, 4.25f, 0, 180, 270);
                                 break;
                             case TarckType.ArrayCurve180YRight:
-                                SetPositionRoattion(-9.1f, 4.25f, 0, 0, 270);
+                                SetPositionRotation(-9.1f, 4.25f, 0, 0, 270);
                                 break;
                             case TarckType.ArrayCurve360YLeft:
-                                SetPositionRoattion(-9.1f, 22.97f, 0, 180, 0);
+                                SetPositionRotation(-9.1f, 22.97f, 0, 180, 0);
                                 break;
                             case TarckType.ArrayCurve360YRight:
-                                SetPositionRoattion(-9.1f, 22.97f, 0, 0, 0);
+                                SetPositionRotation(-9.1f, 22.97f, 0, 0, 0);
                                 break;
                             case TarckType.ArrayTarcklongY:
-                                SetPositionRoattion(-9.1f, 23.36f, 0, 0, 0);
+                                SetPositionRotation(-9.1f, 23.36f, 0, 0, 0);
                                 break;
                             default:
                                 break;
@@ -1442,67 +1436,67 @@ namespace SlingDrift
                 case TarckType.ArrayCurve360YUP:
                     if (Tag == "+Y")
                     {
-                        if (!isZeroY)
+                        if (!isFlippedY)
                         {
                             switch (targetType)
                             {
                                 case TarckType.TarckY:
                                     // The values after a 360 are roughly 14.95 by 14.89 to its
                                     // exit, mirrored in x when the piece is flipped.
-                                    SetPositionRoattion(14.95f, 14.89f, 0, 0, 0);
+                                    SetPositionRotation(14.95f, 14.89f, 0, 0, 0);
                                     break;
                                 case TarckType.ArrayCurve90YLeft:
-                                    SetPositionRoattion(14.95f, 14.89f, 0, 180, 0);
+                                    SetPositionRotation(14.95f, 14.89f, 0, 180, 0);
                                     break;
                                 case TarckType.ArrayCurve90YRight:
-                                    SetPositionRoattion(14.95f, 14.89f, 0, 0, 0);
+                                    SetPositionRotation(14.95f, 14.89f, 0, 0, 0);
                                     break;
                                 case TarckType.ArrayCurve180YLeft:
-                                    SetPositionRoattion(-14.95f, 14.89f, 0, 180, 270);
+                                    SetPositionRotation(-14.95f, 14.89f, 0, 180, 270);
                                     break;
                                 case TarckType.ArrayCurve180YRight:
-                                    SetPositionRoattion(-14.95f, 14.89f, 0, 0, 270);
+                                    SetPositionRotation(-14.95f, 14.89f, 0, 0, 270);
                                     break;
                                 case TarckType.ArrayCurve360YLeft:
-                                    SetPositionRoattion(14.95f, 33.51f, 0, 180, 0);
+                                    SetPositionRotation(14.95f, 33.51f, 0, 180, 0);
                                     break;
                                 case TarckType.ArrayCurve360YRight:
-                                    SetPositionRoattion(14.95f, 33.51f, 0, 0, 0);
+                                    SetPositionRotation(14.95f, 33.51f, 0, 0, 0);
                                     break;
                                 case TarckType.ArrayTarcklongY:
-                                    SetPositionRoattion(14.95f, 35.24f, 0, 0, 0);
+                                    SetPositionRotation(14.95f, 35.24f, 0, 0, 0);
                                     break;
                                 default:
                                     break;
                             }
                         }
-                        else if (isZeroY)
+                        else if (isFlippedY)
                         {
                             switch (targetType)
                             {
                                 case TarckType.TarckY:
-                                    SetPositionRoattion(-14.95f, 14.89f, 0, 0, 0);
+                                    SetPositionRotation(-14.95f, 14.89f, 0, 0, 0);
                                     break;
                                 case TarckType.ArrayCurve90YLeft:
-                                    SetPositionRoattion(-14.95f, 14.89f, 0, 180, 0);
+                                    SetPositionRotation(-14.95f, 14.89f, 0, 180, 0);
                                     break;
                                 case TarckType.ArrayCurve90YRight:
-                                    SetPositionRoattion(-14.95f, 14.89f, 0, 0, 0);
+                                    SetPositionRotation(-14.95f, 14.89f, 0, 0, 0);
                                     break;
                                 case TarckType.ArrayCurve180YLeft:
-                                    SetPositionRoattion(14.95f, 14.89f, 0, 180, 270);
+                                    SetPositionRotation(14.95f, 14.89f, 0, 180, 270);
                                     break;
                                 case TarckType.ArrayCurve180YRight:
-                                    SetPositionRoattion(14.95f, 14.89f, 0, 0, 270);
+                                    SetPositionRotation(14.95f, 14.89f, 0, 0, 270);
                                     break;
                                 case TarckType.ArrayCurve360YLeft:
-                                    SetPositionRoattion(-14.95f, 33.51f, 0, 180, 0);
+                                    SetPositionRotation(-14.95f, 33.51f, 0, 180, 0);
                                     break;
                                 case TarckType.ArrayCurve360YRight:
-                                    SetPositionRoattion(-14.95f, 33.51f, 0, 0, 0);
+                                    SetPositionRotation(-14.95f, 33.51f, 0, 0, 0);
                                     break;
                                 case TarckType.ArrayTarcklongY:
-                                    SetPositionRoattion(-14.95f, 35.24f, 0, 0, 0);
+                                    SetPositionRotation(-14.95f, 35.24f, 0, 0, 0);
                                     break;
                                 default:
                                     break;
@@ -1513,65 +1507,65 @@ namespace SlingDrift
                 case TarckType.ArrayCurve360YDown:
                     if (Tag == "-Y")
                     {
-                        if (isZeroY)
+                        if (isFlippedY)
                         {
                             switch (targetType)
                             {
                                 case TarckType.TarckY:
-                                    SetPositionRoattion(-14.95f, 14.89f, 0, 0, 0);
+                                    SetPositionRotation(-14.95f, 14.89f, 0, 0, 0);
                                     break;
                                 case TarckType.ArrayCurve90YLeft:
-                                    SetPositionRoattion(-14.95f, 14.89f, 180, 0, 0);
+                                    SetPositionRotation(-14.95f, 14.89f, 180, 0, 0);
                                     break;
                                 case TarckType.ArrayCurve90YRight:
-                                    SetPositionRoattion(-14.95f, 14.89f, 180, 180, 0);
+                                    SetPositionRotation(-14.95f, 14.89f, 180, 180, 0);
                                     break;
                                 case TarckType.ArrayCurve180YLeft:
-                                    SetPositionRoattion(-14.95f, 14.89f, 180, 0, 270);
+                                    SetPositionRotation(-14.95f, 14.89f, 180, 0, 270);
                                     break;
                                 case TarckType.ArrayCurve180YRight:
-                                    SetPositionRoattion(-14.95f, 14.89f, 180, 180, 270);
+                                    SetPositionRotation(-14.95f, 14.89f, 180, 180, 270);
                                     break;
                                 case TarckType.ArrayCurve360YLeft:
-                                    SetPositionRoattion(-14.95f, 14.89f, 180, 0, 0);
+                                    SetPositionRotation(-14.95f, 14.89f, 180, 0, 0);
                                     break;
                                 case TarckType.ArrayCurve360YRight:
-                                    SetPositionRoattion(-14.95f, 14.89f, 180, 180, 0);
+                                    SetPositionRotation(-14.95f, 14.89f, 180, 180, 0);
                                     break;
                                 case TarckType.ArrayTarcklongY:
-                                    SetPositionRoattion(-8.05f, -39.24f, 0, 0, 0);
+                                    SetPositionRotation(-8.05f, -39.24f, 0, 0, 0);
                                     break;
                                 default:
                                     break;
                             }
                         }
-                        if (!isZeroY)
+                        if (!isFlippedY)
                         {
                             switch (targetType)
                             {
                                 case TarckType.TarckY:
-                                    SetPositionRoattion(8.05f, -8f, 0, 0, 0);
+                                    SetPositionRotation(8.05f, -8f, 0, 0, 0);
                                     break;
                                 case TarckType.ArrayCurve90YLeft:
-                                    SetPositionRoattion(8.05f, -8f, 180, 0, 0);
+                                    SetPositionRotation(8.05f, -8f, 180, 0, 0);
                                     break;
                                 case TarckType.ArrayCurve90YRight:
-                                    SetPositionRoattion(8.05f, -8f, 180, 180, 0);
+                                    SetPositionRotation(8.05f, -8f, 180, 180, 0);
                                     break;
                                 case TarckType.ArrayCurve180YLeft:
-                                    SetPositionRoattion(8.05f, -8f, 180, 0, 270);
+                                    SetPositionRotation(8.05f, -8f, 180, 0, 270);
                                     break;
                                 case TarckType.ArrayCurve180YRight:
-                                    SetPositionRoattion(8.05f, -8f, 180, 180, 270);
+                                    SetPositionRotation(8.05f, -8f, 180, 180, 270);
                                     break;
                                 case TarckType.ArrayCurve360YLeft:
-                                    SetPositionRoattion(8.05f, -8f, 180, 0, 0);
+                                    SetPositionRotation(8.05f, -8f, 180, 0, 0);
                                     break;
                                 case TarckType.ArrayCurve360YRight:
-                                    SetPositionRoattion(8.05f, -8f, 180, 180, 0);
+                                    SetPositionRotation(8.05f, -8f, 180, 180, 0);
                                     break;
                                 case TarckType.ArrayTarcklongY:
-                                    SetPositionRoattion(8.05f, -39.24f, 0, 0, 0);
+                                    SetPositionRotation(8.05f, -39.24f, 0, 0, 0);
                                     break;
                                 default:
                                     break;
@@ -1585,28 +1579,28 @@ namespace SlingDrift
                         switch (targetType)
                         {
                             case TarckType.TarckX:
-                                SetPositionRoattion(-14.89f, -14.95f, 0, 0, 90);
+                                SetPositionRotation(-14.89f, -14.95f, 0, 0, 90);
                                 break;
                             case TarckType.ArrayCurve90XUP:
-                                SetPositionRoattion(-14.89f, -14.95f, 0, 0, 90);
+                                SetPositionRotation(-14.89f, -14.95f, 0, 0, 90);
                                 break;
                             case TarckType.ArrayCurve90XDown:
-                                SetPositionRoattion(-14.89f, -14.95f, 180, 0, 90);
+                                SetPositionRotation(-14.89f, -14.95f, 180, 0, 90);
                                 break;
                             case TarckType.ArrayCurve180YDown:
-                                SetPositionRoattion(-14.95f, -14.95f, 180, 0, 0);
+                                SetPositionRotation(-14.95f, -14.95f, 180, 0, 0);
                                 break;
                             case TarckType.ArrayCurve180YUP:
-                                SetPositionRoattion(-14.95f, -14.95f, 0, 0, 0);
+                                SetPositionRotation(-14.95f, -14.95f, 0, 0, 0);
                                 break;
                             case TarckType.ArrayCurve360YDown:
-                                SetPositionRoattion(33.58f, 22.98f, 180, 0, 90);
+                                SetPositionRotation(33.58f, 22.98f, 180, 0, 90);
                                 break;
                             case TarckType.ArrayCurve360YUP:
-                                SetPositionRoattion(-33.58f, -14.95f, 0, 0, 90);
+                                SetPositionRotation(-33.58f, -14.95f, 0, 0, 90);
                                 break;
                             case TarckType.ArrayTarcklongX:
-                                SetPositionRoattion(-35.24f, -14.95f, 0, 0, 90);
+                                SetPositionRotation(-35.24f, -14.95f, 0, 0, 90);
                                 break;
                             default:
                                 break;
@@ -1617,28 +1611,28 @@ namespace SlingDrift
                         switch (targetType)
                         {
                             case TarckType.TarckX:
-                                SetPositionRoattion(8f, -8.05f, 0, 0, 90);
+                                SetPositionRotation(8f, -8.05f, 0, 0, 90);
                                 break;
                             case TarckType.ArrayCurve90XUP:
-                                SetPositionRoattion(8f, -8.05f, 0, 180, 90);
+                                SetPositionRotation(8f, -8.05f, 0, 180, 90);
                                 break;
                             case TarckType.ArrayCurve90XDown:
-                                SetPositionRoattion(8f, -8.05f, 180, 180, 90);
+                                SetPositionRotation(8f, -8.05f, 180, 180, 90);
                                 break;
                             case TarckType.ArrayCurve180YDown:
-                                SetPositionRoattion(8f, -8.05f, 180, 180, 0);
+                                SetPositionRotation(8f, -8.05f, 180, 180, 0);
                                 break;
                             case TarckType.ArrayCurve180YUP:
-                                SetPositionRoattion(8f, -8.05f, 0, 180, 0);
+                                SetPositionRotation(8f, -8.05f, 0, 180, 0);
                                 break;
                             case TarckType.ArrayCurve360YDown:
-                                SetPositionRoattion(8f, 8.05f, 180, 180, 90);
+                                SetPositionRotation(8f, 8.05f, 180, 180, 90);
                                 break;
                             case TarckType.ArrayCurve360YUP:
-                                SetPositionRoattion(8f, 8.05f, 0, 180, 90);
+                                SetPositionRotation(8f, 8.05f, 0, 180, 90);
                                 break;
                             case TarckType.ArrayTarcklongX:
-                                SetPositionRoattion(-35.24f, 14.95f, 0, 0, 90);
+                                SetPositionRotation(-35.24f, 14.95f, 0, 0, 90);
                                 break;
                             default:
                                 break;
@@ -1651,28 +1645,28 @@ namespace SlingDrift
                         switch (targetType)
                         {
                             case TarckType.TarckX:
-                                SetPositionRoattion(14.89f, -14.95f, 0, 0, 90);
+                                SetPositionRotation(14.89f, -14.95f, 0, 0, 90);
                                 break;
                             case TarckType.ArrayCurve90XUP:
-                                SetPositionRoattion(14.89f, -14.95f, 0, 180, 90);
+                                SetPositionRotation(14.89f, -14.95f, 0, 180, 90);
                                 break;
                             case TarckType.ArrayCurve90XDown:
-                                SetPositionRoattion(14.89f, -14.95f, 180, 180, 90);
+                                SetPositionRotation(14.89f, -14.95f, 180, 180, 90);
                                 break;
                             case TarckType.ArrayCurve180YDown:
-                                SetPositionRoattion(14.89f, -14.95f, 0, 0, 180);
+                                SetPositionRotation(14.89f, -14.95f, 0, 0, 180);
                                 break;
                             case TarckType.ArrayCurve180YUP:
-                                SetPositionRoattion(14.89f, -14.95f, 180, 0, 180);
+                                SetPositionRotation(14.89f, -14.95f, 180, 0, 180);
                                 break;
                             case TarckType.ArrayCurve360YDown:
-                                SetPositionRoattion(33.58f, -14.89f, 0, 0, 270);
+                                SetPositionRotation(33.58f, -14.89f, 0, 0, 270);
                                 break;
                             case TarckType.ArrayCurve360YUP:
-                                SetPositionRoattion(33.58f, -14.89f, 180, 0, 270);
+                                SetPositionRotation(33.58f, -14.89f, 180, 0, 270);
                                 break;
                             case TarckType.ArrayTarcklongX:
-                                SetPositionRoattion(35.24f, -14.95f, 0, 0, 90);
+                                SetPositionRotation(35.24f, -14.95f, 0, 0, 90);
                                 break;
                             default:
                                 break;
@@ -1683,28 +1677,28 @@ namespace SlingDrift
                         switch (targetType)
                         {
                             case TarckType.TarckX:
-                                SetPositionRoattion(-8f, -8.05f, 0, 0, 90);
+                                SetPositionRotation(-8f, -8.05f, 0, 0, 90);
                                 break;
                             case TarckType.ArrayCurve90XUP:
-                                SetPositionRoattion(-8f, -8.05f, 0, 0, 90);
+                                SetPositionRotation(-8f, -8.05f, 0, 0, 90);
                                 break;
                             case TarckType.ArrayCurve90XDown:
-                                SetPositionRoattion(-8f, -8.05f, 180, 0, 90);
+                                SetPositionRotation(-8f, -8.05f, 180, 0, 90);
                                 break;
                             case TarckType.ArrayCurve180YDown:
-                                SetPositionRoattion(-8f, -8.05f, 180, 0, 0);
+                                SetPositionRotation(-8f, -8.05f, 180, 0, 0);
                                 break;
                             case TarckType.ArrayCurve180YUP:
-                                SetPositionRoattion(-8f, -8.05f, 0, 0, 0);
+                                SetPositionRotation(-8f, -8.05f, 0, 0, 0);
                                 break;
                             case TarckType.ArrayCurve360YDown:
-                                SetPositionRoattion(-8f, -8.05f, 180, 0, 90);
+                                SetPositionRotation(-8f, -8.05f, 180, 0, 90);
                                 break;
                             case TarckType.ArrayCurve360YUP:
-                                SetPositionRoattion(-8f, -8.05f, 0, 0, 90);
+                                SetPositionRotation(-8f, -8.05f, 0, 0, 90);
                                 break;
                             case TarckType.ArrayTarcklongX:
-                                SetPositionRoattion(35.24f, 14.95f, 0, 0, 90);
+                                SetPositionRotation(35.24f, 14.95f, 0, 0, 90);
                                 break;
                             default:
                                 break;
@@ -1718,12 +1712,12 @@ namespace SlingDrift
         /// <summary>
         /// 设置位置偏移和角度
         /// </summary>
-        private void SetPositionRoattion(float _PositionX, float _PositionY, float _RoattionX, float _RoattionY, float _RoattionZ)
+        private void SetPositionRotation(float _PositionX, float _PositionY, float _RotationX, float _RotationY, float _RotationZ)
         {
             // This only stores values; CreateMap applies them afterward as the offset and the next
             // rotation.
             PositionX = _PositionX; PositionY = _PositionY;
-            RoattionX = _RoattionX; RoattionY = _RoattionY; RoattionZ = _RoattionZ;
+            RotationX = _RotationX; RotationY = _RotationY; RotationZ = _RotationZ;
         }
         /// <summary>
         /// 设置临时90度弯 的长赛道
@@ -1731,7 +1725,7 @@ namespace SlingDrift
         public void SetTemp90Long(Vector3 _Point, Vector3 _Rotation, string _Tag, TarckType tarckType, string NumText)
         {
             // One unit is returned to the 360 budget and one taken from the long-90 budget, which
-            // affects isTrue's gate.
+            // affects isPoolReady's gate.
             Curve360InitMax++;
             Curve90LongInitMax--;
             foreach (var item in ArrayCurveLong90)
@@ -1762,7 +1756,7 @@ namespace SlingDrift
                     // The shared static CurveTarget.NumText is set to NumText-1 only around
                     // GetRotation, so this piece picks up that number, then restored. int.Parse
                     // throws if NumText is not an integer.
-                    int Temp = CurveTarget.NumText;
+                    int savedNumText = CurveTarget.NumText;
                     curveTarget.tarckType = targetType;
                     item.transform.position = _Point;//因为已经知道现在想要的方位，所以使用transform直接给
                     curveTarget.X = _Rotation.x;//把现在的角度算XYZ值再复制给临时90度弯
@@ -1775,7 +1769,7 @@ namespace SlingDrift
                     curveTarget.GetRotation();//计算复制对临时90度弯进行设置
                     item.transform.parent = GameStart.Instance.Tarcks;
                     item.SetActive(true);//设置激活
-                    CurveTarget.NumText = Temp;
+                    CurveTarget.NumText = savedNumText;
                     break;
                 }
             }
