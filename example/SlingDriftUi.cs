@@ -5,7 +5,7 @@ using UnityEngine.UI;
 
 /// <summary>
 /// The level's screen: "Backs" (the two scrolling background layers and the straight's effect Tx)
-/// and the game UI "UI" with every child UI.InitObjcet looks up, the buttons wired to UI's handlers
+/// and the game UI "UI" with every child UI.InitObject looks up, the buttons wired to UI's handlers
 /// as the scene's persistent listeners would be, and the car shop (a row of vehicle icons dragged
 /// past a fixed pointer). Panels the game shows later start hidden.
 /// </summary>

@@ -115,7 +115,7 @@ namespace SlingDrift
 
         private Material BackDownMl;
 
-        private int IntPriceTag;
+        private int BuyButtonState;
 
         private int GoldSling;
 
@@ -189,9 +189,9 @@ namespace SlingDrift
 
         private void Start()
         {
-            // InitObjcet must run first because InitColor and InitUiPoint use the references it
+            // InitObject must run first because InitColor and InitUiPoint use the references it
             // fills in.
-            this.InitObjcet();
+            this.InitObject();
             this.InitColor();
             this.InitUiPoint();
         }
@@ -214,7 +214,7 @@ namespace SlingDrift
             this.OffCarShopButtonObj.SetActive(false);
             this.UiCarShop.SetActive(false);
             // Closing chooses an owned vehicle under the pointer, but never buys one.
-            if (this.IntPriceTag != 0)
+            if (this.BuyButtonState != 0)
             {
                 this.OffCarShopButton();
             }
@@ -223,7 +223,7 @@ namespace SlingDrift
             this.UiEndlessButton.GetComponent<Button>().enabled = true;
         }
 
-        private void InitObjcet()
+        private void InitObject()
         {
             this.MainCanvasObj = GameObject.Find("Canvas");
             this.SettingBtn = this.MainCanvasObj.transform.Find("MainPanel/SettingBtn").gameObject;
@@ -318,7 +318,7 @@ namespace SlingDrift
 
         /// <summary>
         /// The state i comes from the saved "&lt;sprite&gt;Buy" flag: 0 means not owned, 1 means
-        /// owned. State 2 is a locked button set here when coins are short. IntPriceTag keeps the
+        /// owned. State 2 is a locked button set here when coins are short. BuyButtonState keeps the
         /// final state for OffCarShopButton.
         /// </summary>
         public void SetBuyButton(int i, string name, GameObject uiPlayer)
@@ -357,7 +357,7 @@ namespace SlingDrift
                     this.BuySprite.sprite = GameStart.Instance.BuyButtonSprite2;
                 }
             }
-            this.IntPriceTag = i;
+            this.BuyButtonState = i;
             this.UiPlayer = uiPlayer;
         }
 
@@ -413,7 +413,7 @@ namespace SlingDrift
             int i = 0;
             while (true)
             {
-                if (i >= 4)
+                if (i >= this.CountdownTexts.Length)
                 {
                     break;
                 }
@@ -556,7 +556,7 @@ namespace SlingDrift
 
         /// <summary>
         /// Despite the name, this is the buy/choose button handler. The action depends on
-        /// IntPriceTag from the last SetBuyButton call.
+        /// BuyButtonState from the last SetBuyButton call.
         /// </summary>
         public void OffCarShopButton()
         {
@@ -566,7 +566,7 @@ namespace SlingDrift
             {
                 spriteName = this.UiPlayer.GetComponent<Image>().sprite.name;
             }
-            if (this.IntPriceTag == 1)
+            if (this.BuyButtonState == 1)
             {
                 PlayerPrefs.SetString("SlingDriftSlingName", spriteName);
                 // The UiPlayer object's name must parse as an int, or int.Parse throws. A null
@@ -576,7 +576,7 @@ namespace SlingDrift
                 this.UiCarShop.SetActive(false);
                 this.OnButtonEnabled(true);
             }
-            else if (this.IntPriceTag == 0)
+            else if (this.BuyButtonState == 0)
             {
                 // The balance can only drop by the price of the last looked-up vehicle, since
                 // state 0 was set only when GoldSum >= GoldSling.
@@ -625,7 +625,7 @@ namespace SlingDrift
                 GameStart.Instance.gameManager.Curve180Num = 1998;
                 GameStart.Instance.gameManager.Curve360Num = 2664;
                 GameStart.Instance.gameManager.TypeNum.Clear();
-                for (int i = 0; i < 2664; i++)
+                for (int i = 0; i < GameStart.Instance.gameManager.Curve360Num; i++)
                 {
                     GameStart.Instance.gameManager.TypeNum.Add(i);
                 }
@@ -672,9 +672,9 @@ namespace SlingDrift
             this.UiEndlessButton.GetComponent<Button>().enabled = isEnabled;
         }
 
-        private IEnumerator OffGame(GameObject game, float Time)
+        private IEnumerator OffGame(GameObject game, float delay)
         {
-            yield return new WaitForSeconds(Time);
+            yield return new WaitForSeconds(delay);
             game.SetActive(false);
             this.Tx.GetComponent<Animator>().enabled = false;
             this.Tx.GetComponent<Image>().color = Color.white;
@@ -684,8 +684,8 @@ namespace SlingDrift
         public void ControlMusic(int Num)
         {
             // Num is used directly as volume, so 0 mutes and 1 is full volume.
-            GameStart.Bgm.volume = (float)Num;
-            GameStart.BrakeAudio.volume = (float)Num;
+            GameStart.Bgm.volume = Num;
+            GameStart.BrakeAudio.volume = Num;
         }
 
         public void OnBuy(string name)
