@@ -15,7 +15,7 @@ namespace SlingDrift
         public GameObject NumOjb;
         private SpriteRenderer Rope;
         private Vector2 RopeV2;
-        int OneNum = 1;
+        int RotateSign = 1;
         private GameObject LightningTx;
         private GameObject LightningTxZx;
         private bool isDistance;
@@ -67,9 +67,9 @@ namespace SlingDrift
             {
                 if (isRotate)
                 {
-                    // Orbits the rotate point around the pivot by eulerAngle each frame. OneNum,
+                    // Orbits the rotate point around the pivot by eulerAngle each frame. RotateSign,
                     // which is +1 or -1, sets the direction and depends on move.isRight.
-                    RotateObject.transform.RotateAround(transform.position, Vector3.forward, OneNum * move.eulerAngle);//旋转
+                    RotateObject.transform.RotateAround(transform.position, Vector3.forward, RotateSign * move.eulerAngle);//旋转
                 }
                 float distance = Vector2.Distance(transform.position, PlayerObject.transform.position);
                 // The rope and lightning show only while the button is held and the car is within
@@ -121,9 +121,9 @@ namespace SlingDrift
                     GameStart.Instance.move.ResurrectionPoints = ResurrectionPoints;
                     GameStart.Instance.move.ResurrectionNum = NumOjb;
                 }
-                // This runs before OneNum is read, because OneulerAngle sets move.isRight.
+                // This runs before RotateSign is read, because OneulerAngle sets move.isRight.
                 OneulerAngle(transform.parent.gameObject,collision.gameObject);
-                if (move.isRight) { OneNum = -1; } else { OneNum = 1; }
+                if (move.isRight) { RotateSign = -1; } else { RotateSign = 1; }
                 isRotate = true;
                 move.isLeaveTarget = false;
                 move.PlayerSprite.transform.parent = move.transform;
@@ -160,58 +160,58 @@ namespace SlingDrift
         /// 180, 270 or 360) and to the turn direction. Tags not listed for a type leave 0. Both
         /// straight types keep 0 and false.
         /// </summary>
-        private void OneulerAngle(GameObject _Transform,GameObject collision)
+        private void OneulerAngle(GameObject piece,GameObject collision)
         {
             bool isRight = false;//未处理的正反值
             int TargetEulerAngle = 0;//目标角度
-            switch (_Transform.GetComponent<CurveTarget>().tarckType)
+            switch (piece.GetComponent<CurveTarget>().tarckType)
             {
                 case TarckType.ArrayCurve90YLeft:
-                    if (_Transform.tag == "+X") { TargetEulerAngle = 270; } else if (_Transform.tag == "-X") { TargetEulerAngle = 90; }
+                    if (piece.tag == "+X") { TargetEulerAngle = 270; } else if (piece.tag == "-X") { TargetEulerAngle = 90; }
                     break;
                 case TarckType.ArrayCurve90YRight:
-                    if (_Transform.tag == "+X") { TargetEulerAngle = 270; } else if (_Transform.tag == "-X") { TargetEulerAngle = 90; }
+                    if (piece.tag == "+X") { TargetEulerAngle = 270; } else if (piece.tag == "-X") { TargetEulerAngle = 90; }
                     isRight = true;
                     break;
                 case TarckType.ArrayCurve90XUP:
                     if (transform.parent.GetComponent<CurveTarget>().isY) { isRight = true; }
                     // The 0-or-360 choice follows the turn direction, because the same heading is
                     // reached from opposite sides.
-                    if (_Transform.tag == "+Y") { if (isRight) { TargetEulerAngle = 360; } else { TargetEulerAngle = 0; } }
+                    if (piece.tag == "+Y") { if (isRight) { TargetEulerAngle = 360; } else { TargetEulerAngle = 0; } }
                     break;
                 case TarckType.ArrayCurve90XDown:
-                    if (_Transform.tag == "-Y") { TargetEulerAngle = 180; }
+                    if (piece.tag == "-Y") { TargetEulerAngle = 180; }
                     if (transform.parent.GetComponent<CurveTarget>().isY) { isRight = true; }
                     break;
                 case TarckType.ArrayCurve180YLeft:
-                    if (_Transform.tag == "-Y") { TargetEulerAngle = 180; } else if (_Transform.tag == "+Y") { TargetEulerAngle = 360; }
+                    if (piece.tag == "-Y") { TargetEulerAngle = 180; } else if (piece.tag == "+Y") { TargetEulerAngle = 360; }
                     break;
                 case TarckType.ArrayCurve180YRight:
-                    if (_Transform.tag == "-Y") { TargetEulerAngle = 180; } else if (_Transform.tag == "+Y") { TargetEulerAngle = 360; }
+                    if (piece.tag == "-Y") { TargetEulerAngle = 180; } else if (piece.tag == "+Y") { TargetEulerAngle = 360; }
                     isRight = true;
                     break;
                 case TarckType.ArrayCurve180YDown:
-                    if (_Transform.tag == "+X") { TargetEulerAngle = 270; } else if (_Transform.tag == "-X") { TargetEulerAngle = 90; }
+                    if (piece.tag == "+X") { TargetEulerAngle = 270; } else if (piece.tag == "-X") { TargetEulerAngle = 90; }
                     if (transform.parent.GetComponent<CurveTarget>().isZ) { isRight = false; } else { isRight = true; }
                     break;
                 case TarckType.ArrayCurve180YUP:
-                    if (_Transform.tag == "+X") { TargetEulerAngle = 270; } else if (_Transform.tag == "-X") { TargetEulerAngle = 90; }
+                    if (piece.tag == "+X") { TargetEulerAngle = 270; } else if (piece.tag == "-X") { TargetEulerAngle = 90; }
                     if (transform.parent.GetComponent<CurveTarget>().isY) { isRight = true; }
                     break;
                 case TarckType.ArrayCurve360YLeft:
-                    if (_Transform.tag == "-X") { TargetEulerAngle = 90; } else if (_Transform.tag == "+X") { TargetEulerAngle = 270; }
+                    if (piece.tag == "-X") { TargetEulerAngle = 90; } else if (piece.tag == "+X") { TargetEulerAngle = 270; }
                     isRight = true;
                     break;
                 case TarckType.ArrayCurve360YRight:
-                    if (_Transform.tag == "+X") { TargetEulerAngle = 270; } else if (_Transform.tag == "-X") { TargetEulerAngle = 90; }
+                    if (piece.tag == "+X") { TargetEulerAngle = 270; } else if (piece.tag == "-X") { TargetEulerAngle = 90; }
                     break;
                 case TarckType.ArrayCurve360YDown:
-                    if (_Transform.tag == "-Y") { TargetEulerAngle = 180; }
+                    if (piece.tag == "-Y") { TargetEulerAngle = 180; }
                     if (transform.parent.GetComponent<CurveTarget>().isY) { isRight = false; } else { isRight = true; }
                     break;
                 case TarckType.ArrayCurve360YUP:
                     if (transform.parent.GetComponent<CurveTarget>().isY) { isRight = true; }
-                    if (_Transform.tag == "+Y") { TargetEulerAngle = 360; if (isRight) { TargetEulerAngle = 360; } else { TargetEulerAngle = 0;} }
+                    if (piece.tag == "+Y") { TargetEulerAngle = 360; if (isRight) { TargetEulerAngle = 360; } else { TargetEulerAngle = 0;} }
                     break;
                 case TarckType.ArrayTarcklongY://任何方向都允许
                     break;
@@ -225,10 +225,10 @@ namespace SlingDrift
         public void GetRotation()
         {
             System.Type type = transform.GetType();
-            PropertyInfo rotationOrderProb = type.GetProperty("rotationOrder", BindingFlags.NonPublic | BindingFlags.Instance);
+            PropertyInfo rotationOrderProp = type.GetProperty("rotationOrder", BindingFlags.NonPublic | BindingFlags.Instance);
             // This is reflection on a non-public Transform member, so it can fail if the engine
             // changes. The result is computed and then discarded.
-            object rotationOrderValue = rotationOrderProb.GetValue(transform, null);
+            object rotationOrderValue = rotationOrderProp.GetValue(transform, null);
             MethodInfo getLocalEulerAnglesMI = type.GetMethod("GetLocalEulerAngles", BindingFlags.NonPublic | BindingFlags.Instance);
             object v3 = getLocalEulerAnglesMI.Invoke(transform, new object[] { rotationOrderValue });
             var v = (Vector3)v3;//旋转值

@@ -231,7 +231,7 @@ namespace SlingDrift
         {
             if (transform.Find("NumObject") != null)
             {
-                var ter = transform.Find("NumObject").gameObject;
+                var numObject = transform.Find("NumObject").gameObject;
                 foreach (var item in GameStart.Instance.Player.GetComponent<Move>().ArrayNums)
                 {
                     if (!item.activeSelf)
@@ -239,16 +239,16 @@ namespace SlingDrift
                         // The counter is static, so it is shared by every piece and is never reset
                         // here.
                         NumText++;
-                        var Num = item.GetComponent<TextMesh>();
+                        var textMesh = item.GetComponent<TextMesh>();
                         // The Curve child keeps the label so Curve can record it as the
                         // resurrection number.
                         transform.Find("Curve").GetComponent<Curve>().NumOjb = item;
-                        item.transform.parent = ter.transform;
-                        Num.text = NumText.ToString();
+                        item.transform.parent = numObject.transform;
+                        textMesh.text = NumText.ToString();
                         item.transform.localPosition = new Vector3(0, 0, item.transform.localPosition.z);
                         item.transform.localScale = new Vector3(1, 1, 1);
                         // Forces alpha back to 1 in case the pooled label was faded out.
-                        Num.color = new Color(Num.color.r, Num.color.g, Num.color.b, 1);
+                        textMesh.color = new Color(textMesh.color.r, textMesh.color.g, textMesh.color.b, 1);
                         item.SetActive(true);
                         break;
                     }

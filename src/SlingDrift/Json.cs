@@ -21,9 +21,8 @@ namespace SlingDrift
             // call would duplicate every level.
             if (_180.Count != 0) return;
             var tAsset =Resources.Load("SlingDrift/Json/sling_dict") as TextAsset;
-            string _min = tAsset.text;
-            var jsonObject = JObject.Parse(_min);
-            string number;
+            var jsonObject = JObject.Parse(tAsset.text);
+            string prefix;
             // Assumes every top-level entry is a level named in order from 1 with no gaps; a
             // missing key makes the indexer return null and the cast throw.
             for (int i = 0; i < jsonObject.Count; i++)
@@ -32,27 +31,27 @@ namespace SlingDrift
                 // "level_0012", level 123 gives "level_0123".
                 if (i + 1 >= 1000)
                 {
-                     number = "level_";
+                     prefix = "level_";
                 }
                 else if (i + 1 >= 100)
                 {
-                     number = "level_0";
+                     prefix = "level_0";
                 }
                 else if (i + 1 >= 10)
                 {
-                     number ="level_00";
+                     prefix ="level_00";
                 }
                 else
                 {
-                     number = "level_000";
+                     prefix = "level_000";
                 }
-                _180.Add((int)jsonObject[number + (i + 1)]["180"]);
-                _360.Add((int)jsonObject[number + (i + 1)]["360"]);
-                _90.Add((int)jsonObject[number + (i + 1)]["90"]);
-                b_interval.Add((int)jsonObject[number + (i + 1)]["b_interval"]);
-                curve.Add((int)jsonObject[number + (i + 1)]["curve"]);
-                m_interval.Add((int)jsonObject[number + (i + 1)]["m_interval"]);
-                reward.Add((int)jsonObject[number + (i + 1)]["reward"]);
+                _180.Add((int)jsonObject[prefix + (i + 1)]["180"]);
+                _360.Add((int)jsonObject[prefix + (i + 1)]["360"]);
+                _90.Add((int)jsonObject[prefix + (i + 1)]["90"]);
+                b_interval.Add((int)jsonObject[prefix + (i + 1)]["b_interval"]);
+                curve.Add((int)jsonObject[prefix + (i + 1)]["curve"]);
+                m_interval.Add((int)jsonObject[prefix + (i + 1)]["m_interval"]);
+                reward.Add((int)jsonObject[prefix + (i + 1)]["reward"]);
             }
         }
     }

@@ -88,23 +88,23 @@ namespace SlingDrift {
         /// </summary>
         private void OnFinish( GameObject FinishObject ) {
             //生成
-            GameObject FinishObejctNew = GameObject.Instantiate( GameStart.Instance.Finish );
+            GameObject FinishObjectNew = GameObject.Instantiate( GameStart.Instance.Finish );
             //保存
-            FinishObejctNew.transform.parent = FinishObject.transform;
+            FinishObjectNew.transform.parent = FinishObject.transform;
             // Zero local position puts the finish line at the pivot of the last piece and it
             // follows that piece's transform.
-            FinishObejctNew.transform.localPosition = Vector3.zero;
+            FinishObjectNew.transform.localPosition = Vector3.zero;
             // Rotation depends on the piece's tag; any tag other than these three keeps the
             // prefab's own local rotation.
             switch ( FinishObject.tag ) {
                 case "+X":
-                    FinishObejctNew.transform.localRotation = Quaternion.Euler( 0, 0, 180 );
+                    FinishObjectNew.transform.localRotation = Quaternion.Euler( 0, 0, 180 );
                     break;
                 case "-X":
-                    FinishObejctNew.transform.localRotation = Quaternion.Euler( 0, 0, 0 );
+                    FinishObjectNew.transform.localRotation = Quaternion.Euler( 0, 0, 0 );
                     break;
                 case "+Y":
-                    FinishObejctNew.transform.localRotation = Quaternion.Euler( 0, 0, 0 );
+                    FinishObjectNew.transform.localRotation = Quaternion.Euler( 0, 0, 0 );
                     break;
                 default:
                     break;

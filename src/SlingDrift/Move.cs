@@ -136,10 +136,10 @@ namespace SlingDrift
             isTranslate = true;
             DriftFrames = 0;
             transform.eulerAngles = new Vector3(0, 0, TargetEulerAngle);
-            var num = Target.GetComponent<Curve>().NumOjb;
-            if (num != null && num.activeSelf && !num.GetComponent<NumTextMesh>().isColor)
+            var label = Target.GetComponent<Curve>().NumOjb;
+            if (label != null && label.activeSelf && !label.GetComponent<NumTextMesh>().isColor)
             {
-                num.GetComponent<NumTextMesh>().OnRenew();
+                label.GetComponent<NumTextMesh>().OnRenew();
                 GameStart.Instance.ui.SliderNum();
             }
         }

@@ -26,11 +26,11 @@ namespace SlingDrift
 
         private IEnumerator OnFade()
         {
-            var Num = GetComponent<TextMesh>();
+            var textMesh = GetComponent<TextMesh>();
             // About half a second from full alpha to none.
-            while (Num.color.a > 0)
+            while (textMesh.color.a > 0)
             {
-                Num.color = new Color(Num.color.r, Num.color.g, Num.color.b, Mathf.Max(0, Num.color.a - 2f * Time.deltaTime));
+                textMesh.color = new Color(textMesh.color.r, textMesh.color.g, textMesh.color.b, Mathf.Max(0, textMesh.color.a - 2f * Time.deltaTime));
                 yield return null;
             }
             gameObject.SetActive(false);
