@@ -10,7 +10,7 @@ using UnityEngine.UI;
 using UTNotifications;
 using Xunit;
 
-// The start's jobs, run by its commands through the main scene it boots.
+// The start, played by its commands through the main scene it boots.
 public class StartTests : IDisposable
 {
     private readonly TextWriter _stdout = Console.Out;

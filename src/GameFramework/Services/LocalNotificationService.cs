@@ -88,7 +88,7 @@ namespace GameFramework.Services
             
             // The static id counter only grows, so every schedule call in a run gets a new id.
             int notificationID = _androidNotificationBaseId++;
-            var second = repeatInterval switch {
+            var interval = repeatInterval switch {
                 LocalNotificationRepeatType.EveryDay => TimeSpan.FromDays(1),
                 LocalNotificationRepeatType.EveryHour => TimeSpan.FromHours(1),
                 LocalNotificationRepeatType.EveryMinute => TimeSpan.FromMinutes(1),
@@ -97,7 +97,7 @@ namespace GameFramework.Services
             };
             
             // The repeat interval is passed in seconds, e.g. EveryHour gives 3600.
-            Manager.Instance.ScheduleNotificationRepeating(date, (int)second.TotalSeconds, string.Empty, msg, notificationID);
+            Manager.Instance.ScheduleNotificationRepeating(date, (int)interval.TotalSeconds, string.Empty, msg, notificationID);
         }
     }
 }

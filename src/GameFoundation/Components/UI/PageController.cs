@@ -57,7 +57,7 @@ namespace GameFoundation.Components.UI
             // snaps back to the current page.
             if (absDiff > _horizontalNormalizedGap / 2) {
                 // diff / |diff| is either 1 or -1, so one drag moves at most one page.
-                var sign = (int)Mathf.RoundToInt(diff / absDiff);
+                var sign = Mathf.RoundToInt(diff / absDiff);
                 var targetPos = _curHorizontalNormalizePos + _horizontalNormalizedGap * sign;
                 _curHorizontalNormalizePos = targetPos;
                 TweenUpdateScrollRectHorizontalPos(targetPos, _animationSpeed);
